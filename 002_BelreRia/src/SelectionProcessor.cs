@@ -1,0 +1,102 @@
+using System;
+using System.Drawing.Imaging;
+using System.Drawing;
+
+namespace BelreRia
+{
+    unsafe public class SelectionProcessor
+    {
+        Bitmap bmpImage;
+        Bitmap selImage;
+        Rectangle rcSelection;
+        Selection objSelection;
+
+        public void Dispose()
+        {
+            if (selImage != null)
+                selImage.Dispose();
+        }
+
+        /// <summary>
+        /// Inside rcSelection, every byte whose mask byte is black, meaning outside the freehand
+        /// area, is taken from selImage. Bytes under white keep bmpImage's value.
+        /// </summary>
+        public void ImplementMask()
+        {
+            // get a pointer to an existing image
+            // get pixels from the DUPLICATE selection mask (so our main image is kept in its original size...)
+
+            if (objSelection == null || objSelection.SelType != SelectionType.Free)
+                return;
+
+            // Builds a fresh full-size mask on every call.
+            Bitmap selectMaskBmp = objSelection.FreeSelectionMask;
+
+            // Lock the selected area of the mask
+            BitmapData sfData = selectMaskBmp.LockBits(rcSelection,
+                                               ImageLockMode.ReadWrite,
+                                               PixelFormat.Format24bppRgb);
+
+            // rcSelection must lie inside both the mask and bmpImage, or LockBits throws. selImage
+            // is locked from (0,0) because it holds only the selection-sized area.
+            IntPtr maskScan0 = sfData.Scan0;
+
+            BitmapData bmData = bmpImage.LockBits(rcSelection,
+                                               ImageLockMode.ReadWrite,
+                                               PixelFormat.Format24bppRgb);
+            int stride = bmData.Stride;
+            IntPtr bmScan0 = bmData.Scan0;
+
+            Rectangle rcImageTemp = new Rectangle(0, 0, rcSelection.Width, rcSelection.Height);
+            BitmapData dgData = selImage.LockBits(rcImageTemp,
+                                               ImageLockMode.ReadWrite,
+                                               PixelFormat.Format24bppRgb);
+            IntPtr dgScan0 = dgData.Scan0;
+
+            // 24bpp gives 3 bytes per pixel. The mask is tested per byte, and its B, G and R are
+            // equal since it holds only black and white.
+            byte* pMask = (byte*)(void*)maskScan0;
+            byte* pImage = (byte*)(void*)bmScan0;
+            byte* pImage2 = (byte*)(void*)dgScan0;
+
+            // Rows are padded to a multiple of 4 bytes. A width of 10 gives 30 bytes per row,
+            // stride 32, so 2 bytes are skipped.
+            int nOffset = stride - rcSelection.Width*3;
+            int nWidth = rcSelection.Width*3;
+            int nMaskOffset = sfData.Stride - nWidth;
+            int nOffset2 = dgData.Stride - nWidth;
+
+            for (int y = 0; y < rcSelection.Height; ++y)
+            {
+                for (int x = 0; x < nWidth; ++x)
+                {
+                    // Filled-path pixels are white (0xFF). 0x00 marks pixels outside the freehand
+                    // outline.
+                    if (*pMask == 0x00) // match only black pixels
+                    {
+                        *pImage = *pImage2;
+                    }
+
+                    ++pMask;
+                    ++pImage;
+                    ++pImage2;
+                }
+
+                pMask += nMaskOffset;
+                pImage += nOffset;
+                pImage2 += nOffset2;
+            }
+
+            // allow access again!!!
+            selectMaskBmp.UnlockBits(sfData);
+            bmpImage.UnlockBits(bmData);
+
+            selImage.UnlockBits(dgData);
+        }
+        public Rectangle SelectionRectangle
+        {
+            get { return rcSelection; }
+            set { rcSelection = value; }
+        }
+    }
+}
