@@ -406,14 +406,14 @@ namespace PrilaRen
 							ptrTop = ptrTop + stride;
 						}
 					}
-					if(n > 0) n--;
-
+					// n is the distance to the row found; the pointers started one row above the
+					// previous level's row, hence the -nStartY. Only one of two hits counts.
 					// write result value
 					this.arResultPoints[j].X = j;
 
 					if((curpixel[ptrBottom] != 0) && (n >= 0))
 						this.arResultPoints[j].Y = this.arResultPoints[j].Y - (n + nStartY);
-					if((curpixel[ptrTop] != 0) && ((n - nStartY) < 256))
+					else if((curpixel[ptrTop] != 0) && ((n - nStartY) < 256))
 						this.arResultPoints[j].Y = this.arResultPoints[j].Y + (n - nStartY);
 					if(this.arResultPoints[j].Y < 0)
 						this.arResultPoints[j].Y = 0;

@@ -694,11 +694,8 @@ namespace PrilaRen
 						}
 					};
 
-					if (erodeSize > 0)
-					{
-						erodeSize --;
-					}
-					
+					// erodeSize is the distance to the row found; the offsets started one row above
+					// the previous level's row, hence the -yOffset. Only one of two hits counts.
 					arResultPoints[i].X = i;
 
 					if (p[offset] != 0 && erodeSize >= 0)
@@ -706,7 +703,7 @@ namespace PrilaRen
 						arResultPoints[i].Y -= erodeSize + yOffset;
 					}
 
-					if (p[offset1] != 0 && erodeSize - yOffset < 256)
+					else if (p[offset1] != 0 && erodeSize - yOffset < 256)
 					{
 						arResultPoints[i].Y += erodeSize - yOffset;
 					}

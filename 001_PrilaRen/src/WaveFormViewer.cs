@@ -98,6 +98,7 @@ namespace PrilaRen
 
         private void panelView_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
+            e.Graphics.TranslateTransform(panelView.AutoScrollPosition.X, 0);
             DrawGrid(e.Graphics);
             DrawWaves(e.Graphics);
         }
