@@ -174,10 +174,10 @@ namespace BelreRia
 
             // Space left for the filler panel after the four fixed panels and a 20 pixel margin;
             // with a 700 pixel client and widths 200, 100, 300, 200 it is -120, so narrow windows
-            // give a negative width.
+            // leave the filler at no width (a panel refuses a negative one).
             int x = ctrlSize.Width - imageInfo.Width - progressBarText.Width - progressBar.Width - contextInfo.Width - 20;
 
-			empty.Width = x;
+			empty.Width = Math.Max(x, 0);
 
 			dr.Dispose();
 			dr =null;

@@ -1213,7 +1213,7 @@ namespace BelreRia
                 ManagementClass manage = new ManagementClass("Win32_LogicalDisk", ogo);
                 object attribute; 
 
-                EnumerationOptions enumOption = new EnumerationOptions();
+                System.Management.EnumerationOptions enumOption = new System.Management.EnumerationOptions();
                 // Single forward pass. The 400 ms timeout bounds each enumeration step, so a slow
                 // WMI provider cannot hang the UI long.
                 enumOption.Rewindable = false;

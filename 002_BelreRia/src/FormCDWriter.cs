@@ -7,7 +7,6 @@ using System.Collections;
 using Microsoft.Win32;
 using System.Threading;
 
-using ClassLibrary;
 
 using XPBurn;
 

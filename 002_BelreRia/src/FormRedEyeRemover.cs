@@ -718,12 +718,12 @@ namespace BelreRia
 		#region Main Effect Function
 
 		/// <summary>
-		/// Dragging a viewer only reprocesses while preview is on. The non-null sender forces the
-		/// refresh.
+		/// Dragging a viewer reprocesses the newly visible area while preview is off; a checked
+		/// preview already covers the whole image. The non-null sender forces the refresh.
 		/// </summary>
 		private void panelPreview_ImagePositionChanged(object sender, EventArgs e)
 		{
-			if( cbPreview.Checked == true )
+			if( cbPreview.Checked == false )
 			{
 				trackBarValue_MouseUp( sender, null );
 			}
@@ -896,7 +896,7 @@ namespace BelreRia
 
 		private void panelOriginal_ImagePositionChanged(object sender, EventArgs e)
 		{
-			if( cbPreview.Checked == true )
+			if( cbPreview.Checked == false )
 			{
 				trackBarValue_MouseUp( sender, null );
 			}

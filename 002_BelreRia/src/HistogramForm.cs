@@ -608,7 +608,8 @@ namespace BelreRia
             nMean = (int)sum1 - 1;
             dStdDeviation -= (double) ((lAllPixels*sum1)*sum1)/(lAllPixels - 1);
             dStdDeviation = System.Math.Sqrt(dStdDeviation);
-            dCV = dStdDeviation/sum1*1E2;
+            // CV is relative to the mean (sum1 - 1); a black picture has none and shows 0.
+            dCV = (sum1 > 1) ? dStdDeviation/(sum1 - 1)*1E2 : 0;
             // For example, 3.456 + 0.005 = 3.461, which shows as "3.46".
             dStdDeviation += 0.005;
             dCV += 0.005;

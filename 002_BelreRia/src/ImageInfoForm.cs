@@ -66,7 +66,7 @@ namespace BelreRia
 					// 13 rotates by 90 degrees, 15 rotates by 270 degrees
 					EncoderParameter parameter = new EncoderParameter(encoder, (long)13);
 					encoderParams.Param[0] = parameter;
-					ImageCodecInfo codecInfo = GetEncoderInfo("image/jpeg");
+					ImageCodecInfo codecInfo = ChildForm.GetEncoderInfo("image/jpeg");
 					// release the metaddata information and save it
 					er.image.Dispose();
 					er.image = null;
@@ -81,7 +81,7 @@ namespace BelreRia
 				{
 					Encoder encoder = Encoder.Transformation;
 					EncoderParameters encoderParams = new EncoderParameters(1);
-					ImageCodecInfo codecInfo = GetEncoderInfo("image/jpeg");
+					ImageCodecInfo codecInfo = ChildForm.GetEncoderInfo("image/jpeg");
 					//Save Jpeg with the reverse Transformation
 					EncoderParameter parameter = new EncoderParameter(encoder, (long)15);
 					encoderParams.Param[0] = parameter;
@@ -103,24 +103,6 @@ namespace BelreRia
 			}
 		}
 		
-		// finds the encoder information for the specificed mime type
-		private static ImageCodecInfo GetEncoderInfo(string mimeType)
-		{
-			int j;
-			// get the encoders
-			ImageCodecInfo[] encoders;
-			encoders = ImageCodecInfo.GetImageEncoders();
-			for(j = 0; j < encoders.Length; ++j)
-			{
-				if(encoders[j].MimeType == mimeType)
-				{
-					return encoders[j];
-				}
-			}
-			// Returns null when no installed encoder has the MIME type.
-			return null;
-		}
-
 		private System.ComponentModel.Container components = null;
 
 		// constructor
@@ -388,6 +370,7 @@ namespace BelreRia
 		{
         	// The file is rewritten only when the text differs from the ViewerComments value in
         	// m_metadata.
+        	MetadataToStrings();
         	if (m_metadata.ViewerComments.DisplayValue != txtImageDesp.Text)
         		WriteNewDescriptionInImage(m_imageFileName, txtImageDesp.Text);
 		}

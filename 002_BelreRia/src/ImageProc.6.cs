@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
-using SDPCtl;
 
 
 namespace BelreRia

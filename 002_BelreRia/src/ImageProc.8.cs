@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Type360Photo.Net.Common;
 
 namespace BelreRia {
     /// <summary>

@@ -523,9 +523,9 @@ namespace BelreRia
 			{
 				objNew = bmp;
 				if (dir == RotationDirection.rotClockwise)
-					objNew.RotateFlip(RotateFlipType.Rotate270FlipNone);
-				else
 					objNew.RotateFlip(RotateFlipType.Rotate90FlipNone);
+				else
+					objNew.RotateFlip(RotateFlipType.Rotate270FlipNone);
 			}
 			else if(fAngle == 180.0f)
 			{
@@ -536,16 +536,16 @@ namespace BelreRia
 			{
 				objNew = bmp;
 				if(dir == RotationDirection.rotClockwise)
-					objNew.RotateFlip(RotateFlipType.Rotate90FlipNone);
-				else
 					objNew.RotateFlip(RotateFlipType.Rotate270FlipNone);
+				else
+					objNew.RotateFlip(RotateFlipType.Rotate90FlipNone);
 
 			}
 			else
 			{
-				// Clockwise angles are turned into the equivalent counter-clockwise angle for
-				// Matrix.RotateAt.
-				if (dir == RotationDirection.rotClockwise)
+				// Matrix.RotateAt turns clockwise on screen, so counter-clockwise angles are turned
+				// into the equivalent clockwise angle.
+				if (dir != RotationDirection.rotClockwise)
 					fAngle = 360.0f - fAngle;
 
 				Point loc = new Point((int) bmp.Width/2, (int) bmp.Height/2);
@@ -807,7 +807,7 @@ namespace BelreRia
 
 			if(ptColor.Y != 0)
 			{
-				p_start += (ptColor.Y-1) * rc.Width + ptColor.X;
+				p_start += ptColor.Y * rc.Width + ptColor.X;
 			}
 			else
 			{

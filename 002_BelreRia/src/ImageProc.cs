@@ -8,7 +8,7 @@ namespace BelreRia
 	/// <summary>
 	/// BelreRia: ImageProc contains most of the primary functionality for image processing in software.
 	/// </summary>
-	public class ImageProc
+	public partial class ImageProc
 	{
 		// Kernel Image Filter
 		//

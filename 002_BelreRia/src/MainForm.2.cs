@@ -7,13 +7,9 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using MyUtility;
 using PrilaRen;
-using MTGraph;
 using System.Media;
 using System.Management;
-using SDPSDK;
-using ArchNetDsp;
 
 namespace BelreRia
 {

@@ -4,10 +4,7 @@ using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Controls;
-using SDPCtl;
 
 namespace BelreRia
 {
@@ -142,10 +139,6 @@ namespace BelreRia
 					childForm.CanWrite = false;
 				}
 
-				// The stream is null for clipboard pictures, so it is closed only for the file
-				// case.
-				if(childForm.BitmapStream!=null)childForm.BitmapStream.Close();
-
                 childForm.Format = bmpFile.RawFormat;
 				
 				try 
@@ -153,6 +146,9 @@ namespace BelreRia
 					// ConvertToTrueColor disposes bmpFile on success, so bmpFile must not be used
 					// after this call except for the error cleanup below.
 					childForm.Bitmap = ConvertToTrueColor(bmpFile);
+					// The stream is closed only once the picture is decoded (the child closes it
+					// on a failure); it is null for clipboard pictures.
+					if(childForm.BitmapStream!=null)childForm.BitmapStream.Close();
 				}
 				catch (Exception e) 
 				{
@@ -653,7 +649,8 @@ namespace BelreRia
 			toolBarNewButton.Pushed = false;
 			IDataObject iData = Clipboard.GetDataObject();
 			// Paste is enabled only when the clipboard currently holds a bitmap.
-			EnableToolBarButon(toolBarPasteButton,iData.GetDataPresent(DataFormats.Bitmap));
+			// Mono answers null for an empty clipboard, and knows a copied picture only by its type.
+			EnableToolBarButon(toolBarPasteButton,iData != null && iData.GetDataPresent(typeof(Bitmap)));
 			EnableToolBarButon(toolBarCopyButton,this.ActiveMdiChild!=null);
 			if (this.ActiveMdiChild != null) // if ChildForms is  open
 			{

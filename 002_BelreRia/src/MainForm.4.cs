@@ -9,12 +9,9 @@ using System.Collections;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
-using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Docking;
-using Crownwood.DotNetMagic.Controls;
 
 using Microsoft.Win32;
-using GaldeLor.Imaging;
 #endregion	
 
 namespace BelreRia
@@ -314,8 +311,8 @@ namespace BelreRia
 				"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\ProdInfo", "File6", "");
 			FormExit dlgConvert = new FormExit();
 
-			dlgConvert.ShowDialog();
 			dlgConvert.ShowTrailExpired = false;
+			dlgConvert.ShowDialog();
 		}
 		
 		private void CloseTrialProduct() 
@@ -737,8 +734,7 @@ namespace BelreRia
 				// treats any exception as a missing drive.
 				XPBurn.XPBurnCD xpCD = new XPBurn.XPBurnCD();
 				bEnableCD = true;
-				formCDWr = new FormCDWriter();
-				formCDWr.xpBurn = xpCD;
+				formCDWr = new FormCDWriter(xpCD);
 				formCDWr.Owner = this;
 				formCDWr.Show();
 			} 
@@ -860,9 +856,9 @@ namespace BelreRia
 			}
 			// The image panel refreshes only when the scans were saved into the folder it is
 			// showing.
-			if( ImageListControl != null && ImageListControl.Visible && strDirectory == ImageListControl.imageListControl.Path) 
+			if( ImageListControl != null && ImageListControl.Visible && strDirectory == ImageListControl.fileListControl.Path) 
 			{
-				ImageListControl.imageListControl.Refresh();
+				ImageListControl.fileListControl.Refresh();
 			}
 			return true;
 		}

@@ -12,19 +12,10 @@ using Microsoft.Win32;
 using System.ServiceProcess;
 using System.Runtime.InteropServices;
 
-using Crownwood.DotNetMagic.Forms;
-using XPBurnComponent;
 
-using Ini = Crownwood.DotNetMagic.Common.Ini;
-using IniFile = Crownwood.DotNetMagic.Common.IniFile;
-using IniDocument = Crownwood.DotNetMagic.Common.IniDocument;
 
-using SDPCtl;
 
 using Microsoft.Samples.AppUpdater;
-using PlugInGeneral;
-using PlugIn;
-using SmartDigitalPhoto.Properties;
 
 
 namespace BelreRia
@@ -213,7 +204,7 @@ namespace BelreRia
 		private System.Windows.Forms.MenuItem menuItemImage;
         public Crownwood.DotNetMagic.Docking.DockingManager _manager;
         private Bitmap bgImage;
-        public ImageListCtl ImageListControl;
+        public FolderControl ImageListControl;
         public Crownwood.DotNetMagic.Docking.Content dockContent;
         private MenuItem menuItemImagePreview;
         private MenuItem menuItem1;

@@ -38,6 +38,13 @@ namespace BelreRia
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
+
+		public NewImageForm() {
+			// The designer writes 320 x 240 into the boxes before it attaches their handlers, so
+			// the size behind them is set here to match.
+			sizeImage = new Size(320, 240);
+			InitializeComponent();
+		}
 	
 		protected override void Dispose( bool disposing ) {
 			if( disposing ) {

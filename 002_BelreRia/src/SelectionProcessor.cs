@@ -11,6 +11,31 @@ namespace BelreRia
         Rectangle rcSelection;
         Selection objSelection;
 
+        /// <summary>
+        /// rcSelection is the selection's bounds clipped to the bitmap, or the whole bitmap when
+        /// there is no selection. For a freehand selection selImage keeps the untouched pixels of
+        /// that area for ImplementMask.
+        /// </summary>
+        public SelectionProcessor(Bitmap bmp, Selection objSelection)
+        {
+            bmpImage = bmp;
+            this.objSelection = objSelection;
+            rcSelection = new Rectangle(0, 0, bmp.Width, bmp.Height);
+
+            if (objSelection == null || !objSelection.HasSelection)
+                return;
+
+            if (objSelection.SelType == SelectionType.Free)
+            {
+                RectangleF rcBounds = objSelection.FreeSelection.GetBounds();
+                rcSelection.Intersect(Rectangle.FromLTRB((int)Math.Floor(rcBounds.Left), (int)Math.Floor(rcBounds.Top),
+                    (int)Math.Ceiling(rcBounds.Right) + 1, (int)Math.Ceiling(rcBounds.Bottom) + 1));
+                selImage = bmp.Clone(rcSelection, PixelFormat.Format24bppRgb);
+            }
+            else
+                rcSelection.Intersect(objSelection.SelectionRect);
+        }
+
         public void Dispose()
         {
             if (selImage != null)

@@ -1,0 +1,11 @@
+using System;
+
+namespace BelreRia
+{
+	/// <summary>
+	/// Arguments of ImageInfoForm.DescriptionChanged.
+	/// </summary>
+	public class DescriptionChangeEventArgs : EventArgs
+	{
+	}
+}

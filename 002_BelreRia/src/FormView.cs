@@ -1,0 +1,9 @@
+namespace BelreRia
+{
+	/// <summary>
+	/// The type of FolderControl.formView, which nothing uses.
+	/// </summary>
+	public class FormView
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace BelreRia
+{
+	/// <summary>
+	/// Kind of rotation passed to ImageProc.Rotate, which does not read it.
+	/// </summary>
+	public enum RotationType
+	{
+		rotNormal
+	}
+}
