@@ -103,6 +103,24 @@ namespace BelreRia
 			}
 		}
 		
+		// finds the encoder information for the specificed mime type
+		private static ImageCodecInfo GetEncoderInfo(string mimeType)
+		{
+			int j;
+			// get the encoders
+			ImageCodecInfo[] encoders;
+			encoders = ImageCodecInfo.GetImageEncoders();
+			for(j = 0; j < encoders.Length; ++j)
+			{
+				if(encoders[j].MimeType == mimeType)
+				{
+					return encoders[j];
+				}
+			}
+			// Returns null when no installed encoder has the MIME type.
+			return null;
+		}
+
 		private System.ComponentModel.Container components = null;
 
 		// constructor
