@@ -208,23 +208,50 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Mono lists no printer here (no CUPS server), and without one it can neither print nor
-		/// preview, so Page Setup, Print Preview and Print stop at the code's message.
+		/// Page Setup, Print Preview and Print on the CUPS PDF printer that .ci/run sets up: the
+		/// margin and Fit on page chosen are kept, the preview shows the picture, Print writes a PDF.
 		/// </summary>
 		[Fact]
-		public void PrintJobsStopWithoutAPrinter()
+		public void PageSetupPreviewAndPrintGoToThePdfPrinter()
 		{
 			MainForm frmMain;
 			TestApp.StartWithPicture(out frmMain);
-			Assert.Equal(0, System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count);
-			Assert.True(Popup(frmMain, "File").MenuItems.Cast<MenuItem>().Where(mi => mi.Text.StartsWith("P")).All(mi => mi.Visible));
-			foreach (string strItem in new[] { "Page Setup", "Print Preview", "Print" })
+			TestApp.Answer<PageSetupDlg>(dlg =>
 			{
-				string strMessage = null;
-				TestApp.AnswerMessageBox(s => strMessage = s);
-				TestApp.Click(frmMain, "File", strItem);
-				Assert.Contains("There is not installed printer!", strMessage);
+				TestApp.Field<TextBox>(dlg, "textMLeft").Text = "10";
+				TestApp.Field<CheckBox>(dlg, "checkFit").Checked = true;
+				TestApp.Field<Button>(dlg, "btOK").PerformClick();
+			});
+			TestApp.Click(frmMain, "File", "Page Setup");
+			Assert.Equal(39, frmMain.ThePrintDocument.DefaultPageSettings.Margins.Left);
+			Assert.True(frmMain.bFit2Page);
+			bool bRedShown = false;
+			TestApp.Answer<PrintPreviewDialog>(dlg =>
+			{
+				PrintPreviewControl ctlPreview = dlg.PrintPreviewControl;
+				Bitmap bmp = new Bitmap(ctlPreview.Width, ctlPreview.Height);
+				for (DateTime dtEnd = DateTime.Now.AddSeconds(5); !bRedShown && DateTime.Now < dtEnd; Thread.Sleep(50))
+				{
+					Application.DoEvents();
+					ctlPreview.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+					for (int i = 0; i < bmp.Width * bmp.Height && !bRedShown; i++)
+						bRedShown = bmp.GetPixel(i % bmp.Width, i / bmp.Width).ToArgb() == Red.ToArgb();
+				}
+				dlg.Close();
+			});
+			TestApp.Click(frmMain, "File", "Print Preview");
+			Assert.True(bRedShown);
+			string[] arBefore = PdfFiles();
+			TestApp.Answer(frm => frm.Text == "Print", frm => frm.AcceptButton.PerformClick());
+			TestApp.Click(frmMain, "File", "Print");
+			string strPdf = null;
+			for (int i = 0; i < 300 && strPdf == null; i++, Thread.Sleep(100))
+			{
+				strPdf = PdfFiles().Except(arBefore).FirstOrDefault(strFile => File.ReadAllText(strFile).TrimEnd().EndsWith("%%EOF"));
 			}
+			Assert.NotNull(strPdf);
+			Assert.Contains("/Image", File.ReadAllText(strPdf));
+			File.Delete(strPdf);
 			TestApp.Close(frmMain);
 		}
 
@@ -367,6 +394,16 @@ namespace Tests
 		{
 			ctl.GetType().GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(ctl, new object[] { args });
 			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// The PDFs that the CUPS PDF printer wrote: into PDF in the user's home from the user database, not $HOME.
+		/// </summary>
+		static string[] PdfFiles()
+		{
+			string strUser = File.ReadAllLines("/etc/passwd").First(strLine => strLine.StartsWith(Environment.UserName + ":"));
+			string strFolder = Path.Combine(strUser.Split(':')[5], "PDF");
+			return Directory.Exists(strFolder) ? Directory.GetFiles(strFolder, "*.pdf") : new string[0];
 		}
 
 		static string XWindows()

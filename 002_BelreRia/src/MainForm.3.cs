@@ -465,6 +465,9 @@ namespace BelreRia
 					((ChildForm)this.ActiveMdiChild).SelectionAnimateTimer.Stop();
 					MarchinState=true;
 				}
+				// Mono's preview and print dialogs leave their own controller on the document, so
+				// each job starts from the standard one.
+				ThePrintDocument.PrintController = new System.Drawing.Printing.StandardPrintController();
 				ThePrintPreviewDialog.ShowDialog();
 				if (MarchinState)
 				{
@@ -512,6 +515,7 @@ namespace BelreRia
 			}
             LoadPageSettingsFromRegistry(this.ThePrintDocument.DefaultPageSettings);
 			ThePrintDialog.Document = this.ThePrintDocument;
+			ThePrintDocument.PrintController = new System.Drawing.Printing.StandardPrintController();
 			if (ThePrintDialog.ShowDialog() == DialogResult.OK)
 			{
 				ThePrintDocument.Print();
