@@ -311,7 +311,6 @@ namespace BelreRia
 			if (chForm != null)
 			{
 				chForm.Save();
-				UpdateToolBar();
 			}
 		}
 
@@ -321,7 +320,6 @@ namespace BelreRia
 			if (chForm != null)
 			{
 				chForm.SaveAs();
-				UpdateToolBar();
 			}
 		}
 
@@ -370,7 +368,6 @@ namespace BelreRia
 			if (chForm != null)
 			{
 				chForm.Undo();
-				UpdateToolBar();
 			}
 		}
 
@@ -380,7 +377,6 @@ namespace BelreRia
 			if (chForm != null)
 			{
 				chForm.Redo();
-				UpdateToolBar();
 			}
 		}
 
@@ -390,7 +386,6 @@ namespace BelreRia
 			if (chForm != null)
 			{
 				chForm.Copy();
-				UpdateToolBar();
 			}
 		}
 
