@@ -95,6 +95,34 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SelectionOfNoAreaChangesNothingAndClickWithTheFreeHandToolSelectsNothing()
+		{
+			MainForm frmMain;
+			ChildForm child = TestApp.StartWithPicture(out frmMain);
+			Press(frmMain, "Rectangular Selection");
+			Drag(child, 5, 5, 15, 5);
+			Assert.True(child.ImageSelection.HasSelection);
+			TestApp.Click(frmMain, "Colors", "Invert Image");
+			AssertPixel(Red, child, 5, 5);
+			AssertPixel(Red, child, 14, 5);
+			AssertPixel(Blue, child, 30, 5);
+			TestApp.Click(frmMain, "Image", "Crop");
+			Press(frmMain, "Crop");
+			Assert.Equal(new Size(40, 30), child.Bitmap.Size);
+			TestApp.Click(frmMain, "Edit", "Copy");
+
+			// A click with the free-hand tool leaves no selection: the command takes the whole picture.
+			Press(frmMain, "Freehand Selection");
+			Drag(child, 10, 10);
+			Assert.False(child.ImageSelection.HasSelection);
+			TestApp.Click(frmMain, "Colors", "Invert Image");
+			AssertPixel(Inverse(Blue), child, 30, 5);
+			TestApp.Click(frmMain, "Colors", "Invert Image");
+			AssertPixel(Red, child, 5, 5);
+			TestApp.Close(frmMain);
+		}
+
+		[Fact]
 		public void CropKeepsTheSelectedPart()
 		{
 			MainForm frmMain;
@@ -175,6 +203,7 @@ namespace Tests
 			Assert.Null(child.GetOperationName(true));
 			Drag(child, 5, 5);
 			AssertPixel(frmMain.toolForm.UserForeColor, child, 9, 9);
+			AssertPixel(frmMain.toolForm.UserForeColor, child, 0, 0);
 			AssertPixel(Red, child, 10, 10);
 			TestApp.Close(frmMain);
 		}
@@ -230,10 +259,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Clicks the picture with the Text or Date instrument; the dialog gets its text, is
-		/// previewed (the picture stays as it was) and then answered OK.
+		/// Clicks the picture at (10,8) with the Text or Date instrument; the dialog gets its text,
+		/// the position (X typed 30, or Last used), is previewed (the picture stays as it was) and
+		/// then answered OK. Returns the top-left of what was written.
 		/// </summary>
-		static Bitmap WriteWith<T>(string strToolTip) where T : Form
+		static Point WriteWith<T>(string strToolTip, bool bLastUsed) where T : Form
 		{
 			MainForm frmMain = TestApp.Start();
 			ChildForm child = TestApp.Open(frmMain, TestApp.WritePicture("white" + strToolTip.Length + ".bmp", 160, 60, (x, y) => Color.White, ImageFormat.Bmp));
@@ -243,35 +273,48 @@ namespace Tests
 			{
 				TestApp.Field<TextBox>(frm, "tbDate").Text = "12/31/2024";
 				TestApp.Field<RadioButton>(frm, "rbBlack").Checked = true;
+				if (bLastUsed)
+					TestApp.Field<RadioButton>(frm, "rbLastUsed").Checked = true;
+				else
+					TestApp.Field<NumericUpDown>(frm, "tbX1").Text = "30";
 				TestApp.Field<Button>(frm, "btnPreview").PerformClick();
 				nPreviewed = CountOf(child.Bitmap, Color.White);
 				TestApp.Field<Button>(frm, "btnOK").PerformClick();
 			});
-			Drag(child, 4, 4);
+			Drag(child, 10, 8);
 			Assert.Equal(160 * 60, nPreviewed);
-			Bitmap bmp = (Bitmap)child.Bitmap.Clone();
+			Point ptInk = new Point(160, 60);
+			for (int y = 0; y < 60; y++)
+				for (int x = 0; x < 160; x++)
+					if (child.Bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+						ptInk = new Point(Math.Min(ptInk.X, x), Math.Min(ptInk.Y, y));
 			TestApp.Close(frmMain);
-			return bmp;
+			return ptInk;
 		}
 
-		[Fact]
-		public void TextIsWrittenAtTheClick()
+		/// <summary>
+		/// Written from the X typed, then from the position that OK stored.
+		/// </summary>
+		static void AssertWrittenAtTheChosenPosition<T>(string strToolTip) where T : Form
 		{
-			using (Bitmap bmp = WriteWith<TextForm>("Insert text"))
+			foreach (bool bLastUsed in new bool[] { false, true })
 			{
-				Assert.True(CountOf(bmp, Color.White) < 160 * 60 - 20);
-				Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(2, 2).ToArgb());
+				Point ptInk = WriteWith<T>(strToolTip, bLastUsed);
+				Assert.InRange(ptInk.X, 30, 34);
+				Assert.InRange(ptInk.Y, 8, 14);
 			}
 		}
 
 		[Fact]
-		public void DateIsWrittenAtTheClick()
+		public void TextIsWrittenAtTheChosenPosition()
 		{
-			using (Bitmap bmp = WriteWith<FormDate>("Insert date"))
-			{
-				Assert.True(CountOf(bmp, Color.White) < 160 * 60 - 20);
-				Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(2, 2).ToArgb());
-			}
+			AssertWrittenAtTheChosenPosition<TextForm>("Insert text");
+		}
+
+		[Fact]
+		public void DateIsWrittenAtTheChosenPosition()
+		{
+			AssertWrittenAtTheChosenPosition<FormDate>("Insert date");
 		}
 	}
 }

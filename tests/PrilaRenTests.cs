@@ -114,6 +114,13 @@ namespace Tests
 			Func<int, int, bool> hasText = (x0, x1) => { for (int x = x0; x < x1; x++) for (int y = 0; y < 22; y++) if (bmp.GetPixel(x, y).GetBrightness() < 0.3) return true; return false; };
 			Assert.True(hasText(30, 60));
 			Assert.True(hasText(150, 192));
+
+			// Mono asks a hidden item to draw as well, in a rectangle of no height: it draws nothing.
+			item.Visible = false;
+			g.Clear(Color.White);
+			Call(item, "OnDrawItem", new DrawItemEventArgs(g, SystemInformation.MenuFont, new Rectangle(0, 11, 200, 0), 0, DrawItemState.None));
+			AssertColor(Color.White, bmp.GetPixel(12, 11), 0);
+			Assert.False(hasText(0, 200));
 		}
 
 		[Fact]

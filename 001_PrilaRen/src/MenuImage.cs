@@ -75,6 +75,9 @@ namespace PrilaRen
 		private void MenuItem_DrawItem(object sender, DrawItemEventArgs e)
 		{
 			MenuItem item = (MenuItem)sender;
+			// Mono asks a hidden item to draw too, in a rectangle of no height.
+			if (!item.Visible)
+				return;
 			Graphics g = e.Graphics;
 			Rectangle rc = e.Bounds;
 			bool bSelected = (e.State & DrawItemState.Selected) != 0 && item.Enabled;

@@ -341,7 +341,7 @@ namespace BelreRia
 			if (frm.ShowDialog(this) == DialogResult.OK)
 			{
 				AddUndo("Date");
-				DrawText(Bitmap, frm.Date, frm.DateFont, pt, frm.FontColor);
+				DrawText(Bitmap, frm.Date, frm.DateFont, frm.DatePoint, frm.FontColor);
 				UpdateImage();
 			}
 			else

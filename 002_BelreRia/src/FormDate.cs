@@ -149,10 +149,15 @@ namespace BelreRia
         }
 
         /// <summary>
-        /// Date point property set
+        /// Set to the clicked point; gives the position chosen in the dialog: the X and Y boxes
+        /// (Current) or the one stored by the last OK (Last used).
         /// </summary>
         public Point DatePoint
         {
+            get
+            {
+                return rbLastUsed.Checked ? new Point(Convert.ToInt32(tbX2.Text), Convert.ToInt32(tbY2.Text)) : new Point(Convert.ToInt32(tbX1.Text), Convert.ToInt32(tbY1.Text)) ;
+            }
             set
             {
                 point = value ;
@@ -733,9 +738,8 @@ namespace BelreRia
 
         private void btnOK_Click(object sender, System.EventArgs e)
         {
-            // This stores the point passed in through DatePoint, written as "{X=..,Y=..}" for
-            // FormDate_Load to parse.
-            RegistryManager.WriteToRegistry( Registry.CurrentUser, @"Software\SmartDigitalPhoto", "LastDatePosition", point.ToString());
+            // This stores the chosen position, written as "{X=..,Y=..}" for FormDate_Load to parse.
+            RegistryManager.WriteToRegistry( Registry.CurrentUser, @"Software\SmartDigitalPhoto", "LastDatePosition", DatePoint.ToString());
 
             // Colour is stored as "R,G,B" without alpha, so it reloads as an opaque colour.
             string strData = FontColor.R + "," + FontColor.G + "," + FontColor.B ;

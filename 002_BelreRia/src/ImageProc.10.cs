@@ -86,7 +86,7 @@ namespace BelreRia
             int i = 0;
             // Square rings of radius i grow around the seed. The loop stops early once a whole
             // ring paints nothing, because a pixel is only painted next to an already painted one.
-            for (i = 1; (i < nMaxSize) && (bHasNeighbour != false); i++)
+            for (i = 1; (i <= nMaxSize) && (bHasNeighbour != false); i++)
             {
                 bHasNeighbour = false;
 

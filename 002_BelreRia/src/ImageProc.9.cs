@@ -364,12 +364,13 @@ namespace BelreRia
 		
 	
 		/// <summary>
-		/// Returns a new bitmap holding only the selection, or null when there is no bitmap or no
-		/// active selection. The source pixels are read but not changed.
+		/// Returns a new bitmap holding only the selection, or null when there is no bitmap, no
+		/// active selection or a rectangle that holds no pixels. The source pixels are read but not changed.
 		/// </summary>
 		public static unsafe Bitmap CropTheSelection(Bitmap bmp, Selection sel)
 		{
-			if(bmp == null || sel == null || !sel.HasSelection)
+			if(bmp == null || sel == null || !sel.HasSelection
+				|| sel.SelType == SelectionType.Rect && (sel.SelectionRect.Width == 0 || sel.SelectionRect.Height == 0))
 			{
 				return null; 
 			}

@@ -33,7 +33,16 @@ namespace BelreRia
                 selImage = bmp.Clone(rcSelection, PixelFormat.Format24bppRgb);
             }
             else
+            {
                 rcSelection.Intersect(objSelection.SelectionRect);
+                // A selection that holds no pixels, such as a straight drag, changes none: the
+                // whole picture is worked on, then ImplementMask puts all of it back.
+                if (rcSelection.Width == 0 || rcSelection.Height == 0)
+                {
+                    rcSelection = new Rectangle(0, 0, bmp.Width, bmp.Height);
+                    selImage = bmp.Clone(rcSelection, PixelFormat.Format24bppRgb);
+                }
+            }
         }
 
         public void Dispose()
@@ -51,11 +60,12 @@ namespace BelreRia
             // get a pointer to an existing image
             // get pixels from the DUPLICATE selection mask (so our main image is kept in its original size...)
 
-            if (objSelection == null || objSelection.SelType != SelectionType.Free)
+            if (selImage == null)
                 return;
 
-            // Builds a fresh full-size mask on every call.
-            Bitmap selectMaskBmp = objSelection.FreeSelectionMask;
+            // Builds a fresh full-size mask on every call; all black, so all put back, for a
+            // rectangle that holds no pixels.
+            Bitmap selectMaskBmp = objSelection.SelType == SelectionType.Free ? objSelection.FreeSelectionMask : new Bitmap(bmpImage.Width, bmpImage.Height);
 
             // Lock the selected area of the mask
             BitmapData sfData = selectMaskBmp.LockBits(rcSelection,

@@ -12,7 +12,7 @@ namespace BelreRia
 		private void btnPreview_Click(object sender, System.EventArgs e)
 		{
 			imagePreview = (Bitmap)image.Clone();
-			m_Processor(imagePreview, Date, font, point, FontColor);
+			m_Processor(imagePreview, Date, font, DatePoint, FontColor);
 		}
 	}
 }

@@ -563,9 +563,13 @@ namespace BelreRia
 			
 			}
 		}
+		/// <summary>
+		/// Set to the clicked point; gives the position chosen in the dialog: the X and Y boxes
+		/// (Current) or the one stored by the last OK (Last used).
+		/// </summary>
 		public System.Drawing.Point DatePoint
 		{
-			get { return point; }
+			get { return rbLastUsed.Checked ? new Point(Convert.ToInt32(tbX2.Text), Convert.ToInt32(tbY2.Text)) : new Point(Convert.ToInt32(tbX1.Text), Convert.ToInt32(tbY1.Text)); }
 			set { point = value; }
 		}
 
