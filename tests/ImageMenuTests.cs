@@ -317,12 +317,15 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Arithmetic (Add) and Alpha Blending of the two open pictures open their result as a third.
+		/// Arithmetic (on all channels) and Alpha Blending of the two open pictures open their result
+		/// as a third: the dot 12 and the square 150,60,200 with gray 100.
 		/// </summary>
 		[Theory]
-		[InlineData("Arithmetic")]
-		[InlineData("Alpha Blending")]
-		public void TwoPicturesMakeANewOne(string strItem)
+		[InlineData("Arithmetic", enArithmeticOperation.Add, 112, 250, 160, 255)]
+		[InlineData("Arithmetic", enArithmeticOperation.Average, 56, 125, 80, 150)]
+		[InlineData("Arithmetic", enArithmeticOperation.Multiply, 4, 58, 23, 78)]
+		[InlineData("Alpha Blending", enArithmeticOperation.Add, 0, 0, 0, 0)]
+		public void TwoPicturesMakeANewOne(string strItem, enArithmeticOperation operation, int nDot, int nR, int nG, int nB)
 		{
 			MainForm frmMain = TestApp.Start();
 			try
@@ -334,6 +337,8 @@ namespace Tests
 					TestApp.Field<ComboBox>(dlg, "cbForeImage").SelectedIndex = 1;
 					if (dlg is AlphaBlending)
 						TestApp.Field<NumericUpDown>(dlg, "udForeOpacity").Value = 50;
+					else
+						TestApp.Field<ComboBox>(dlg, "cbOperation").SelectedIndex = (int)operation;
 					dlg.DialogResult = DialogResult.OK;
 				});
 				TestApp.Click(frmMain, "Image", strItem);
@@ -343,8 +348,8 @@ namespace Tests
 				Color clrDot = bmpResult.GetPixel(8, 8), clrSquare = bmpResult.GetPixel(25, 15);
 				if (strItem == "Arithmetic")
 				{
-					Assert.Equal(Color.FromArgb(112, 112, 112).ToArgb(), clrDot.ToArgb());
-					Assert.Equal(Color.FromArgb(250, 160, 255).ToArgb(), clrSquare.ToArgb());
+					Assert.Equal(Color.FromArgb(nDot, nDot, nDot).ToArgb(), clrDot.ToArgb());
+					Assert.Equal(Color.FromArgb(nR, nG, nB).ToArgb(), clrSquare.ToArgb());
 				}
 				else
 				{

@@ -219,11 +219,9 @@ namespace BelreRia {
                 for (int x = 0; x < rcProcess.Width; x++, ptrResult += 3, ptrFore += 3) {
                     switch (channel) {
                         case enColorChannel.Gray:
-                            *ptrResult = (byte)(*ptrResult & (byte) ((*ptrResult + *ptrFore) / 2));
-                            *(ptrResult + 1) = (byte)(*(ptrResult + 1) & (byte) 
-                                ((*(ptrResult+1) + *(ptrFore + 1)) / 2));
-                            *(ptrResult + 2) = (byte) (*(ptrResult + 2) & (byte)
-                                ((*(ptrResult + 2) + *(ptrFore + 2)) / 2));
+                            *ptrResult = (byte) ((*ptrResult + *ptrFore) / 2);
+                            *(ptrResult + 1) = (byte) ((*(ptrResult + 1) + *(ptrFore + 1)) / 2);
+                            *(ptrResult + 2) = (byte) ((*(ptrResult + 2) + *(ptrFore + 2)) / 2);
                             break;
                         // Single-channel average. The truncated mean of one channel is copied into
                         // all three.
@@ -281,11 +279,9 @@ namespace BelreRia {
                 for (int x = 0; x < rcProcess.Width; x++, ptrResult += 3, ptrFore += 3) {
                     switch (channel) {
                         case enColorChannel.Gray:
-                            *ptrResult = (byte) (*ptrResult & (byte) (*ptrResult * *ptrFore / 255F));
-                            *(ptrResult + 1) = (byte) (*(ptrResult + 1) & (byte) 
-                                (*(ptrResult + 1) * *(ptrFore + 1) / 255f));
-                            *(ptrResult + 2) = (byte) (*(ptrResult + 2) & (byte)
-                                (*(ptrResult + 2) * *(ptrFore + 2) / 255f));
+                            *ptrResult = (byte) (*ptrResult * *ptrFore / 255F);
+                            *(ptrResult + 1) = (byte) (*(ptrResult + 1) * *(ptrFore + 1) / 255F);
+                            *(ptrResult + 2) = (byte) (*(ptrResult + 2) * *(ptrFore + 2) / 255F);
                             break;
                         // The product can reach 65025, but the division by 255 brings it back to
                         // at most 255 before the byte cast.
