@@ -98,6 +98,44 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// Prewitt, Sobel and Kirsh light every side of the square and keep the flat areas dark, on the
+		/// whole picture and inside a selection round the square, which keeps the dot outside it.
+		/// </summary>
+		[Theory]
+		[InlineData("Prewitt")]
+		[InlineData("Sobel")]
+		[InlineData("Kirsh")]
+		public void EdgeDetectorsLightEverySide(string strItem)
+		{
+			MainForm frmMain = TestApp.Start();
+			try
+			{
+				ChildForm child = OpenTestPicture(frmMain);
+				Color[,] arOriginal = Pixels(child.Bitmap);
+				foreach (bool bSelection in new bool[] { false, true })
+				{
+					if (bSelection)
+					{
+						Undo(frmMain, child, arOriginal);
+						child.ImageSelection = new Selection(child, SelectionType.Rect);
+						child.ImageSelection.SelectionRect = new Rectangle(15, 5, 25, 25);
+					}
+					TestApp.Click(frmMain, "Image", "Edge Detection", strItem);
+					// the middle of the top, bottom, left and right side
+					foreach (Point pt in new Point[] { new Point(27, 10), new Point(27, 24), new Point(20, 17), new Point(34, 17) })
+						Assert.True(child.Bitmap.GetPixel(pt.X, pt.Y).R == 255, "dark side at " + pt);
+					Assert.Equal(Color.Black.ToArgb(), child.Bitmap.GetPixel(27, 17).ToArgb());
+					Assert.Equal(Color.Black.ToArgb(), child.Bitmap.GetPixel(17, 7).ToArgb());
+				}
+				Assert.Equal(Color.FromArgb(12, 12, 12).ToArgb(), child.Bitmap.GetPixel(8, 8).ToArgb());
+			}
+			finally
+			{
+				TestApp.Close(frmMain);
+			}
+		}
+
 		[Fact]
 		public void PurpleFringingTakesTheColourOfPurpleOnly()
 		{

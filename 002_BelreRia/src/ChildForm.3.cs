@@ -87,20 +87,20 @@ namespace BelreRia
 					ImageProc.FindAll(Bitmap, ImageSelection);
 					break;
 				case "Prewitt":
-					Filter3x3(1, 0, -1, -1, -1, 0, 0, 0, 1, 1, 1);
+					FilterTurned(4, -1, -1, -1, 0, 0, 0, 1, 1, 1);
 					break;
 				case "Sobel":
-					Filter3x3(1, 0, -1, -2, -1, 0, 0, 0, 1, 2, 1);
+					FilterTurned(4, -1, -2, -1, 0, 0, 0, 1, 2, 1);
 					break;
 				case "Kirsh":
-					Filter3x3(1, 0, 5, 5, 5, -3, 0, -3, -3, -3, -3);
+					FilterTurned(8, 5, 5, 5, -3, 0, -3, -3, -3, -3);
 					break;
 				case "Edge Enhance":
-					Filter3x3(2, 0, -1, -1, -1, -1, 10, -1, -1, -1, -1);
+					Filter3x3(Bitmap, 2, 0, -1, -1, -1, -1, 10, -1, -1, -1, -1);
 					break;
 				case "Emboss":
 					// The Emboss Laplacian kernel of ImageProc.UserDefined's summary, on mid gray.
-					Filter3x3(1, 127, -1, -1, -1, -1, 8, -1, -1, -1, -1);
+					Filter3x3(Bitmap, 1, 127, -1, -1, -1, -1, 8, -1, -1, -1, -1);
 					break;
 				case "Median Cut":
 					Median(3, 3, 0);
@@ -138,16 +138,40 @@ namespace BelreRia
 		}
 
 		/// <summary>
-		/// ImageProc.Filter with a 3x3 kernel given row by row.
+		/// ImageProc.Filter of bmp with a 3x3 kernel given row by row.
 		/// </summary>
-		private void Filter3x3(float fFactor, int nOffset, params float[] arWeights)
+		private void Filter3x3(Bitmap bmp, float fFactor, int nOffset, params float[] arWeights)
 		{
 			Kernel m = new Kernel();
 			m.SetMatrix(arWeights[0], arWeights[1], arWeights[2], arWeights[3], arWeights[4], arWeights[5], arWeights[6], arWeights[7], arWeights[8]);
 			m.Factor = fFactor;
 			m.Offset = nOffset;
 			m.FillArrays();
-			ImageProc.Filter(Bitmap, m, ImageSelection);
+			ImageProc.Filter(bmp, m, ImageSelection);
+		}
+
+		/// <summary>
+		/// Edges of every direction: per pixel, the lightest result of Filter3x3 with the kernel
+		/// turned round its centre nTurns times (4 quarter turns or the 8 compass directions).
+		/// </summary>
+		private void FilterTurned(int nTurns, params float[] arWeights)
+		{
+			// The outer weights clockwise from the top left; each turn moves them 8 / nTurns places on.
+			int[] arRing = { 0, 1, 2, 5, 8, 7, 6, 3 };
+			float[] arTurned = (float[])arWeights.Clone();
+			Rectangle rcAll = new Rectangle(Point.Empty, Bitmap.Size);
+			Bitmap bmpSource = (Bitmap)Bitmap.Clone();
+			Filter3x3(Bitmap, 1, 0, arWeights);
+			for (int nTurn = 1; nTurn < nTurns; nTurn++)
+			{
+				for (int i = 0; i < 8; i++)
+					arTurned[arRing[(i + nTurn * 8 / nTurns) % 8]] = arWeights[arRing[i]];
+				Bitmap bmpTurned = (Bitmap)bmpSource.Clone();
+				Filter3x3(bmpTurned, 1, 0, arTurned);
+				ImageProc.Lightest(Bitmap, bmpTurned, rcAll, rcAll, enColorChannel.Gray);
+				bmpTurned.Dispose();
+			}
+			bmpSource.Dispose();
 		}
 
 		/// <summary>
