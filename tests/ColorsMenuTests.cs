@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -110,6 +111,31 @@ namespace Tests
 			Click(frmMain, "Colors", "Histogram", "Curves");
 			AssertNear(55, 215, 215, child.Bitmap.GetPixel(5, 5), 8);
 			AssertNear(225, 165, 35, child.Bitmap.GetPixel(35, 5), 8);
+			TestApp.Close(frmMain);
+		}
+
+		/// <summary>
+		/// Gray levels round to the nearest: on columns of gray 100..131, white and 1, Gray Scale keeps
+		/// 128, white and 1, the default Threshold (gray 128 to 255) keeps 128 white, and Equalization
+		/// keeps the 32 grays of the ramp apart.
+		/// </summary>
+		[Fact]
+		public void GrayLevelsKeepTheirValue()
+		{
+			MainForm frmMain = TestApp.Start();
+			ChildForm child = TestApp.Open(frmMain, TestApp.WritePicture("ramp.bmp", 34, 4, (x, y) =>
+				x < 32 ? Color.FromArgb(100 + x, 100 + x, 100 + x) : x == 32 ? Color.FromArgb(255, 255, 255) : Color.FromArgb(1, 1, 1), ImageFormat.Bmp));
+			Click(frmMain, "Colors", "Gray Scale");
+			Assert.Equal(new int[] { 128, 255, 1 }, new int[] { 28, 32, 33 }.Select(x => (int)child.Bitmap.GetPixel(x, 0).R));
+			Click(frmMain, "Edit", "Undo");
+
+			Answer<TresholdForm>(dlg => { });
+			Click(frmMain, "Colors", "Histogram", "Threshold");
+			Assert.Equal(new int[] { 0, 255, 255, 0 }, new int[] { 27, 28, 32, 33 }.Select(x => (int)child.Bitmap.GetPixel(x, 0).R));
+			Click(frmMain, "Edit", "Undo");
+
+			Click(frmMain, "Colors", "Histogram", "Equalization");
+			Assert.Equal(32, Enumerable.Range(0, 32).Select(x => child.Bitmap.GetPixel(x, 0).R).Distinct().Count());
 			TestApp.Close(frmMain);
 		}
 

@@ -27,7 +27,7 @@ namespace BelreRia
 					objHisto.arHistoBlue[*ptr]++;
 					objHisto.arHistoGreen[*(ptr + 1)]++;
 					objHisto.arHistoRed[*(ptr + 2)]++;
-					objHisto.arHistoGray[(int)(0.299 * *(ptr + 2) + 0.587 * *(ptr + 1) + 0.114 * *ptr)]++;
+					objHisto.arHistoGray[(int)(0.299 * *(ptr + 2) + 0.587 * *(ptr + 1) + 0.114 * *ptr + 0.5)]++;
 				}
 			}
 			bmp.UnlockBits(bmData);

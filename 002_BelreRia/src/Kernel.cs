@@ -1,7 +1,7 @@
 namespace BelreRia
 {
 	/// <summary>
-	/// 3x3 convolution kernel. FillArrays turns each weight into a lookup table (acXY[i] = weight * i)
+	/// 3x3 convolution kernel. FillArrays turns each weight into a lookup table (acXY[i] = weight * i, rounded)
 	/// that the filters index with a channel byte.
 	/// </summary>
 	public class Kernel
@@ -58,7 +58,7 @@ namespace BelreRia
 			int[][] arTables = { ac11, ac12, ac13, ac21, ac22, ac23, ac31, ac32, ac33 };
 			for (int k = 0; k < 9; k++)
 				for (int i = 0; i < 256; i++)
-					arTables[k][i] = (int)(arWeights[k] * i);
+					arTables[k][i] = (int)System.Math.Round(arWeights[k] * i);
 		}
 
 		#region properties
