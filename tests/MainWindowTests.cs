@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -208,50 +209,49 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Page Setup, Print Preview and Print on the CUPS PDF printer that .ci/run sets up: the
-		/// margin and Fit on page chosen are kept, the preview shows the picture, Print writes a PDF.
+		/// Page Setup, Print Preview and Print on the CUPS PDF printer that .ci/run sets up: the choices
+		/// are kept and place a 120 x 80 px picture at 96 dpi (90 x 60 pt) alike in the preview and the
+		/// PDF: at the default top-left margin (72 pt), in the middle of the page, or fitted between a
+		/// left margin of 10 mm (28 pt) and the others.
 		/// </summary>
 		[Fact]
 		public void PageSetupPreviewAndPrintGoToThePdfPrinter()
 		{
 			MainForm frmMain;
-			TestApp.StartWithPicture(out frmMain);
-			TestApp.Answer<PageSetupDlg>(dlg =>
+			TestApp.StartWithPicture(out frmMain, 120, 80);
+			for (int i = 0; i < 3; i++)
 			{
-				TestApp.Field<TextBox>(dlg, "textMLeft").Text = "10";
-				TestApp.Field<CheckBox>(dlg, "checkFit").Checked = true;
-				TestApp.Field<Button>(dlg, "btOK").PerformClick();
-			});
-			TestApp.Click(frmMain, "File", "Page Setup");
-			Assert.Equal(39, frmMain.ThePrintDocument.DefaultPageSettings.Margins.Left);
-			Assert.True(frmMain.bFit2Page);
-			bool bRedShown = false;
-			TestApp.Answer<PrintPreviewDialog>(dlg =>
-			{
-				PrintPreviewControl ctlPreview = dlg.PrintPreviewControl;
-				Bitmap bmp = new Bitmap(ctlPreview.Width, ctlPreview.Height);
-				for (DateTime dtEnd = DateTime.Now.AddSeconds(5); !bRedShown && DateTime.Now < dtEnd; Thread.Sleep(50))
+				TestApp.Answer<PageSetupDlg>(dlg =>
 				{
-					Application.DoEvents();
-					ctlPreview.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
-					for (int i = 0; i < bmp.Width * bmp.Height && !bRedShown; i++)
-						bRedShown = bmp.GetPixel(i % bmp.Width, i / bmp.Width).ToArgb() == Red.ToArgb();
+					TestApp.Field<CheckBox>(dlg, "checkHCenter").Checked = i == 1;
+					TestApp.Field<CheckBox>(dlg, "checkVCenter").Checked = i == 1;
+					TestApp.Field<CheckBox>(dlg, "checkFit").Checked = i == 2;
+					if (i == 2)
+						TestApp.Field<TextBox>(dlg, "textMLeft").Text = "10";
+					TestApp.Field<Button>(dlg, "btOK").PerformClick();
+				});
+				TestApp.Click(frmMain, "File", "Page Setup");
+				Bitmap bmpPreview = null;
+				TestApp.Answer<PrintPreviewDialog>(dlg =>
+				{
+					for (DateTime dtEnd = DateTime.Now.AddSeconds(5); bmpPreview == null && DateTime.Now < dtEnd; Thread.Sleep(50))
+					{
+						Application.DoEvents();
+						PreviewPageInfo[] arPages = TestApp.Field<PreviewPageInfo[]>(dlg.PrintPreviewControl, "page_infos");
+						bmpPreview = arPages == null ? null : new Bitmap(arPages[0].Image);
+					}
+					dlg.Close();
+				});
+				TestApp.Click(frmMain, "File", "Print Preview");
+				// The preview's page has a pixel a hundredth of an inch, 0.72 pt.
+				SizeF szPage = new SizeF(bmpPreview.Width * 0.72f, bmpPreview.Height * 0.72f);
+				RectangleF rcExpected = new[] { new RectangleF(72, 72, 90, 60), new RectangleF((szPage.Width - 90) / 2, (szPage.Height - 60) / 2, 90, 60),
+					RectangleF.FromLTRB(28, 72, szPage.Width - 72, szPage.Height - 72) }[i];
+				foreach (RectangleF rcPlaced in new[] { Placement(bmpPreview, 0.72f), Placement(PrintedPage(frmMain), 1) })
+				{
+					Assert.True(RectangleF.Inflate(rcExpected, 1.5f, 1.5f).Contains(rcPlaced) && rcPlaced.Contains(RectangleF.Inflate(rcExpected, -1.5f, -1.5f)), i + ": " + rcPlaced);
 				}
-				dlg.Close();
-			});
-			TestApp.Click(frmMain, "File", "Print Preview");
-			Assert.True(bRedShown);
-			string[] arBefore = PdfFiles();
-			TestApp.Answer(frm => frm.Text == "Print", frm => frm.AcceptButton.PerformClick());
-			TestApp.Click(frmMain, "File", "Print");
-			string strPdf = null;
-			for (int i = 0; i < 300 && strPdf == null; i++, Thread.Sleep(100))
-			{
-				strPdf = PdfFiles().Except(arBefore).FirstOrDefault(strFile => File.ReadAllText(strFile).TrimEnd().EndsWith("%%EOF"));
 			}
-			Assert.NotNull(strPdf);
-			Assert.Contains("/Image", File.ReadAllText(strPdf));
-			File.Delete(strPdf);
 			TestApp.Close(frmMain);
 		}
 
@@ -394,6 +394,42 @@ namespace Tests
 		{
 			ctl.GetType().GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(ctl, new object[] { args });
 			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Prints through File > Print and returns the PDF's page as drawn at 72 dpi, a pixel a point.
+		/// </summary>
+		static Bitmap PrintedPage(MainForm frmMain)
+		{
+			string[] arBefore = PdfFiles();
+			TestApp.Answer(frm => frm.Text == "Print", frm => frm.AcceptButton.PerformClick());
+			TestApp.Click(frmMain, "File", "Print");
+			string strPdf = null;
+			for (int i = 0; i < 300 && strPdf == null; i++, Thread.Sleep(100))
+			{
+				strPdf = PdfFiles().Except(arBefore).FirstOrDefault(strFile => File.ReadAllText(strFile).TrimEnd().EndsWith("%%EOF"));
+			}
+			Assert.NotNull(strPdf);
+			string strPng = Path.Combine(TestApp.Dir, "page" + Guid.NewGuid().ToString("N"));
+			Process.Start(new ProcessStartInfo("pdftoppm", "-r 72 -png -singlefile \"" + strPdf + "\" " + strPng) { UseShellExecute = false }).WaitForExit();
+			File.Delete(strPdf);
+			return new Bitmap(strPng + ".png");
+		}
+
+		/// <summary>
+		/// The bounds, in points, of the picture's red and blue on a page drawn at fPoints pt a pixel.
+		/// </summary>
+		static RectangleF Placement(Bitmap bmpPage, float fPoints)
+		{
+			Rectangle rc = Rectangle.Empty;
+			for (int y = 0; y < bmpPage.Height; y++)
+				for (int x = 0; x < bmpPage.Width; x++)
+				{
+					Color color = bmpPage.GetPixel(x, y);
+					if (Math.Abs(color.R - color.B) > 80)
+						rc = rc.IsEmpty ? new Rectangle(x, y, 1, 1) : Rectangle.Union(rc, new Rectangle(x, y, 1, 1));
+				}
+			return new RectangleF(rc.X * fPoints, rc.Y * fPoints, rc.Width * fPoints, rc.Height * fPoints);
 		}
 
 		/// <summary>

@@ -303,15 +303,16 @@ namespace BelreRia
 			// page margins and bounds
 			///////////////////////////////////////////////////////////////
 			int nMarginTop = this.ThePrintDocument.DefaultPageSettings.Margins.Top;
-			// Margins and Bounds of PageSettings are in hundredths of an inch, so pgWidth and
-			// pgHeight are the printable area in those units.
+			// Margins and the page's bounds (the whole sheet; Mono's PageSettings.Bounds already
+			// leaves the margins out) are in hundredths of an inch, so pgWidth and pgHeight are
+			// the printable area in those units.
 			int nMarginBottom = this.ThePrintDocument.DefaultPageSettings.Margins.Bottom;
 			int nMarginLeft = this.ThePrintDocument.DefaultPageSettings.Margins.Left;
 			int nMarginRight = this.ThePrintDocument.DefaultPageSettings.Margins.Right;
 
-            int pgHeight = this.ThePrintDocument.DefaultPageSettings.Bounds.Height - nMarginTop - nMarginBottom;
+            int pgHeight = e.PageBounds.Height - nMarginTop - nMarginBottom;
             
-			int pgWidth = this.ThePrintDocument.DefaultPageSettings.Bounds.Width - nMarginLeft - nMarginRight;
+			int pgWidth = e.PageBounds.Width - nMarginLeft - nMarginRight;
 			////////////////////////////////////////////////////////////////
 			// area of child form
 			///////////////////////////////////////////////////////////////
@@ -410,19 +411,15 @@ namespace BelreRia
 						{
 							dstR.Y += (pgHeight- dstR.Height)/2;
 						}
-						///////////////////////////////////////////////////////////////
-						// uses pixels
-						///////////////////////////////////////////////////////////////
-						GraphicsUnit unit = GraphicsUnit.Pixel;
 						try 
 						{
 							if (iHeight > pgHeight || iWidth > pgWidth) 
 							{
-								g.DrawImage(chForm.Bitmap, dstR, srcR, unit);
+								g.DrawImage(chForm.Bitmap, dstR);
 							} 
 							else 
 							{
-								g.DrawImage(chForm.Bitmap, dstR, srcR, unit);
+								g.DrawImage(chForm.Bitmap, dstR);
 							}
 						} 
 						catch (Exception ex) 
