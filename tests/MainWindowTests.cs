@@ -186,6 +186,11 @@ namespace Tests
 			Assert.True(chForm.ZoomFactor > 1);
 			TestApp.Click(frmMain, "File", "Close");
 			Assert.All(arPictureButtons, strTip => Assert.False(ButtonEnabled(frmMain, strTip), strTip));
+			// The print shortcuts, shown by the File menu while the picture was open, now do nothing.
+			foreach (Keys keys in new[] { Keys.Control | Keys.R, Keys.Control | Keys.Shift | Keys.P, Keys.Control | Keys.P })
+			{
+				Assert.False(Shortcut(frmMain, keys), keys.ToString());
+			}
 			TestApp.Close(frmMain);
 		}
 
@@ -377,6 +382,17 @@ namespace Tests
 		static ToolBarButton Button(MainForm frmMain, string strTip)
 		{
 			return frmMain.ImageToolBar.Buttons.Cast<ToolBarButton>().Single(btn => btn.ToolTipText == strTip);
+		}
+
+		/// <summary>
+		/// Presses a key as the window gets it; true when a menu's shortcut took it.
+		/// </summary>
+		static bool Shortcut(MainForm frmMain, Keys keys)
+		{
+			object[] args = { Message.Create(frmMain.Handle, 0x100, IntPtr.Zero, IntPtr.Zero), keys };
+			bool bTaken = (bool)typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frmMain, args);
+			Application.DoEvents();
+			return bTaken;
 		}
 
 		/// <summary>

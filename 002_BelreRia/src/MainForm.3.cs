@@ -653,6 +653,11 @@ namespace BelreRia
 			// Mono answers null for an empty clipboard, and knows a copied picture only by its type.
 			EnableToolBarButon(toolBarPasteButton,iData != null && iData.GetDataPresent(typeof(Bitmap)));
 			EnableToolBarButon(toolBarCopyButton,this.ActiveMdiChild!=null);
+			// The print items follow the picture as the Print and Print Preview buttons below do, so
+			// their shortcuts do nothing with none open.
+			menuItemPageSetup.Enabled = this.ActiveMdiChild is ChildForm;
+			menuItemPrintPreview.Enabled = this.ActiveMdiChild is ChildForm;
+			menuItemPrint.Enabled = this.ActiveMdiChild is ChildForm;
 			if (this.ActiveMdiChild != null) // if ChildForms is  open
 			{
 				menuItemImage.Visible = true;
