@@ -35,14 +35,31 @@ namespace Tests
 			Assert.True(frmMain.ImageListControl.Visible);
 			Assert.Same(frmMain, frmMain.ImageListControl.Parent);
 			Assert.Equal(DockStyle.Right, frmMain.ImageListControl.Dock);
-			// A picture double-clicked in the preview's file list opens.
+			// The preview's folder tree opens down to a folder of pictures. With no CD drive here nothing is
+			// on a CD: the files are not greyed, Copy takes them and a file dragged in is moved. A picture
+			// double-clicked opens.
 			string strFile = TestApp.WritePicture("preview" + Guid.NewGuid().ToString("N") + ".png", 8, 8, (x, y) => Red, ImageFormat.Png);
 			FileListControl ctlFiles = frmMain.ImageListControl.fileListControl;
-			ctlFiles.Path = TestApp.Dir;
-			ctlFiles.RefreshContent();
+			TreeNode node = frmMain.ImageListControl.treeView.Nodes.Cast<TreeNode>().Single(n => n.Text == "/.");
+			foreach (string strName in TestApp.Dir.Split('/').Skip(1))
+			{
+				node.Expand();
+				node = node.Nodes.Cast<TreeNode>().Single(n => n.Text == strName);
+			}
+			frmMain.ImageListControl.treeView.SelectedNode = node;
+			Application.DoEvents();
 			ctlFiles.FocusedItem = ctlFiles.Items.Cast<ListViewItem>().Single(item => item.Text == Path.GetFileName(strFile));
+			ctlFiles.FocusedItem.Selected = true;
+			Assert.NotEqual(SystemColors.GrayText, ctlFiles.FocusedItem.ForeColor);
+			Raise(ctlFiles.ContextMenu, "OnPopup", EventArgs.Empty);
+			ctlFiles.ContextMenu.MenuItems.Cast<MenuItem>().Single(mi => mi.Text == "Copy").PerformClick();
+			Assert.Equal(strFile, Path.GetFullPath(((string[])Clipboard.GetDataObject().GetData(DataFormats.FileDrop)).Single().Replace("\\", "/")));
+			DragEventArgs args = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { strFile }), 0, 10, 10,
+				DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+			Raise(ctlFiles, "OnDragEnter", args);
+			Assert.Equal(DragDropEffects.Move, args.Effect);
 			Raise(ctlFiles, "OnDoubleClick", EventArgs.Empty);
-			Assert.Equal(strFile, ((ChildForm)frmMain.ActiveMdiChild).FullName.Replace("\\", "/"));
+			Assert.Equal(strFile, Path.GetFullPath(((ChildForm)frmMain.ActiveMdiChild).FullName.Replace("\\", "/")));
 			TestApp.Close(frmMain);
 		}
 

@@ -1145,8 +1145,9 @@ namespace BelreRia
             get
             {
                 // This is a substring test on the whole path: with ActiveCDDrive "D:\", any path
-                // containing "D:\", such as "D:\Photos\", counts as the CD.
-                return this.strPath.IndexOf(this.strActiveCDDrive) >= 0;
+                // containing "D:\", such as "D:\Photos\", counts as the CD. With no CD drive ("")
+                // no path does.
+                return this.strActiveCDDrive != "" && this.strPath.IndexOf(this.strActiveCDDrive) >= 0;
             }
         }
 
@@ -1177,7 +1178,7 @@ namespace BelreRia
                 // the previous CD state.
                 if (strPath != "")
                 {
-                    bActiveCDDrive = strPath.IndexOf(strActiveCDDrive) >= 0;
+                    bActiveCDDrive = strActiveCDDrive != "" && strPath.IndexOf(strActiveCDDrive) >= 0;
                 }
             }
         }

@@ -468,7 +468,7 @@ namespace BelreRia
 			string scdDrive = fileListControl.ActiveCDDrive;
 			// The CD test decides which selected items qualify. Copy takes only grey-text items on
 			// the CD, and delete takes only the others.
-			bool cdPath = (strSelectedPath.IndexOf(scdDrive) >= 0);
+			bool cdPath = (scdDrive != "" && strSelectedPath.IndexOf(scdDrive) >= 0);
 			if (cdPath == false)
 			{
 				nCnt = fileListControl.SelectedItems.Count;
@@ -563,7 +563,7 @@ namespace BelreRia
 		{
 			int nCnt = 0;
 			string scdDrive = fileListControl.ActiveCDDrive;
-			bool cdPath = (strSelectedPath.IndexOf(scdDrive) >= 0);
+			bool cdPath = (scdDrive != "" && strSelectedPath.IndexOf(scdDrive) >= 0);
 			if (cdPath == false)
 			{
 				nCnt = fileListControl.SelectedItems.Count;
