@@ -60,6 +60,23 @@ namespace Tests
 				if (Type.GetType("Mono.Runtime") == null)
 					Assert.Equal("new", Encoding.ASCII.GetString(img.GetPropertyItem(0x010E).Value).TrimEnd('\0'));
 			}
+			// a PNG's new description is written in its own format
+			string strPng = TestApp.WritePicture("desc.png", 40, 30, (x, y) => Color.Green, ImageFormat.Png);
+			TestApp.Open(frmMain, strPng);
+			TestApp.Answer<ImageInfoForm>(frm =>
+			{
+				TestApp.Field<TextBox>(frm, "txtImageDesp").Text = "new";
+				strMessage = MessageShownBy(() => TestApp.Field<Button>(frm, "btnUpdateDesp").PerformClick());
+				TestApp.Field<Button>(frm, "btnHide").PerformClick();
+			});
+			TestApp.Click(frmMain, "Image", "Properties");
+			Assert.Null(strMessage);
+			using (Bitmap bmp = new Bitmap(strPng))
+			{
+				Assert.Equal(ImageFormat.Png, bmp.RawFormat);
+				Assert.Equal(new Size(40, 30), bmp.Size);
+				Assert.Equal(Color.Green.ToArgb(), bmp.GetPixel(20, 15).ToArgb());
+			}
 			TestApp.Close(frmMain);
 		}
 

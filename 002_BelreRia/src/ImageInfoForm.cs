@@ -60,13 +60,13 @@ namespace BelreRia
 					// over the file an image was loaded from while that image is open.
 					string tmpFileName=fileName+".temp";
 
-					//Save Jpeg with Transformation
+					//Save in the file's own format with Transformation
 					Encoder encoder = Encoder.Transformation;
 					EncoderParameters encoderParams = new EncoderParameters(1);
 					// 13 rotates by 90 degrees, 15 rotates by 270 degrees
 					EncoderParameter parameter = new EncoderParameter(encoder, (long)13);
 					encoderParams.Param[0] = parameter;
-					ImageCodecInfo codecInfo = ChildForm.GetEncoderInfo("image/jpeg");
+					ImageCodecInfo codecInfo = Array.Find(ImageCodecInfo.GetImageEncoders(), codec => codec.FormatID == img.RawFormat.Guid);
 					// release the metaddata information and save it
 					er.image.Dispose();
 					er.image = null;
@@ -81,8 +81,8 @@ namespace BelreRia
 				{
 					Encoder encoder = Encoder.Transformation;
 					EncoderParameters encoderParams = new EncoderParameters(1);
-					ImageCodecInfo codecInfo = ChildForm.GetEncoderInfo("image/jpeg");
-					//Save Jpeg with the reverse Transformation
+					ImageCodecInfo codecInfo = Array.Find(ImageCodecInfo.GetImageEncoders(), codec => codec.FormatID == img.RawFormat.Guid);
+					//Save in the file's own format with the reverse Transformation
 					EncoderParameter parameter = new EncoderParameter(encoder, (long)15);
 					encoderParams.Param[0] = parameter;
 					img.Save(fileName, codecInfo, encoderParams);
