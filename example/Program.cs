@@ -77,7 +77,6 @@ namespace Example
 			float h = 0, s = 0, l = 0;
 			ColorField.RGBToHSL(color.R, color.G, color.B, ref h, ref s, ref l);
 			colorField.SelectedColor = color;
-			colorField.BackColor = color;
 			labelColor.Text = string.Format("RGB {0},{1},{2}  HSL {3:0},{4:0},{5:0}", color.R, color.G, color.B, h, s, l);
 		}
 

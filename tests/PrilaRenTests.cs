@@ -140,7 +140,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ColorField_ConvertsRgbToHslAndBack()
+		public void ColorField_ConvertsRgbToHslAndBackAndShowsTheColour()
 		{
 			float h = 0, s = 0, l = 0, r = 0, g = 0, b = 0;
 			ColorField.RGBToHSL(0, 0, 255, ref h, ref s, ref l);
@@ -148,7 +148,9 @@ namespace Tests
 			Assert.Equal(240, s, 0);
 			Assert.Equal(120, l, 0);
 			ColorField.HSLToRGB(h, s, l, ref r, ref g, ref b);
-			AssertColor(Color.Blue, Color.FromArgb((int)r, (int)g, (int)b), 1);
+			ColorField field = new ColorField();
+			field.SelectedColor = Color.FromArgb((int)r, (int)g, (int)b);
+			AssertColor(Color.Blue, Paint(field).GetPixel(75, 36), 1);
 		}
 
 		[Fact]

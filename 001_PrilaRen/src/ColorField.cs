@@ -60,7 +60,7 @@ namespace PrilaRen
 
         private void ColorField_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-                       
+            e.Graphics.Clear(selectedColor);
         }
 
         private void ColorField_Load(object sender, System.EventArgs e)
@@ -79,6 +79,7 @@ namespace PrilaRen
             set 
             {
                 selectedColor = value;
+                Invalidate();
             }
         }
 
