@@ -413,14 +413,7 @@ namespace BelreRia
 						}
 						try 
 						{
-							if (iHeight > pgHeight || iWidth > pgWidth) 
-							{
-								g.DrawImage(chForm.Bitmap, dstR);
-							} 
-							else 
-							{
-								g.DrawImage(chForm.Bitmap, dstR);
-							}
+							g.DrawImage(chForm.Bitmap, dstR);
 						} 
 						catch (Exception ex) 
 						{
