@@ -110,7 +110,7 @@ namespace PrilaRen
                         // frames play 0,1,2,3,4,3,2,1,0,1,...
                         if ( nCurrentFrame+1 >= nFrameCount )
                         {
-                            nCurrentFrame=nCurrentFrame-1;
+                            nCurrentFrame = ( nFrameCount > 1 ) ? nCurrentFrame-1 : 0;
                             bAllDirCW = false;
                         }
                         else
@@ -122,7 +122,7 @@ namespace PrilaRen
                     {
                         if ( nCurrentFrame-1 < 0 )
                         {
-                            nCurrentFrame=nCurrentFrame+1;
+                            nCurrentFrame = ( nFrameCount > 1 ) ? nCurrentFrame+1 : 0;
                             bAllDirCW = true;
                         }
                         else
@@ -224,7 +224,7 @@ namespace PrilaRen
                 btStart.Enabled = false;
                 btFrameBackward.Enabled = false;
                 btFrameForeward.Enabled = false;
-                AnimateTimer.Start();
+                if ( nFrameCount > 0 ) AnimateTimer.Start();
             }
         }
         public void StopAnimation()
