@@ -146,8 +146,8 @@ namespace PrilaRen
 			// LevelsChanged, so one call raises three events. A new left beyond the old right is
 			// first clamped to the old right.
 			RangeMinimum    = left;
-			RangeMiddle		= middle;
 			RangeMaximum	= right;
+			RangeMiddle		= middle;
 			Range2Pos();
 			this.Invalidate(true);
 		}
@@ -298,6 +298,10 @@ namespace PrilaRen
 
 			e.Graphics.FillPolygon(leftbarBrush, LMarkPnt);
 			e.Graphics.DrawPolygon(borderPen,LMarkPnt);
+
+			boxRightPen.Dispose(); borderPen.Dispose(); lineDarkPen.Dispose(); lineLightPen.Dispose();
+			lightBrush.Dispose(); darkBrush.Dispose(); leftbarBrush.Dispose();
+			middlebarBrush.Dispose(); rightbarBrush.Dispose(); BarBrush.Dispose();
 		}
 
 		private void OnMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -677,12 +681,12 @@ namespace PrilaRen
 			{
 				colorLeftRange = value;
 				// Average of the two colors plus 60 per channel. Black and White give 127 + 60 =
-				// 187. Each channel average must stay at or below 195, since FromArgb accepts only
+				// 187. Each channel is capped at 255, since FromArgb accepts only
 				// 0 to 255.
 				colorMiddleRange = Color.FromArgb(
-					(colorLeftRange.R + colorRightRange.R)/2 + 60,
-					(colorLeftRange.G + colorRightRange.G)/2 + 60,
-					(colorLeftRange.B + colorRightRange.B)/2 + 60);
+					Math.Min(255, (colorLeftRange.R + colorRightRange.R)/2 + 60),
+					Math.Min(255, (colorLeftRange.G + colorRightRange.G)/2 + 60),
+					Math.Min(255, (colorLeftRange.B + colorRightRange.B)/2 + 60));
 				this.Refresh();
 			}
 		}
@@ -703,9 +707,9 @@ namespace PrilaRen
 			{
 				colorRightRange = value;
 				colorMiddleRange = Color.FromArgb(
-					(colorLeftRange.R + colorRightRange.R)/2 + 60,
-					(colorLeftRange.G + colorRightRange.G)/2 + 60,
-					(colorLeftRange.B + colorRightRange.B)/2 + 60);
+					Math.Min(255, (colorLeftRange.R + colorRightRange.R)/2 + 60),
+					Math.Min(255, (colorLeftRange.G + colorRightRange.G)/2 + 60),
+					Math.Min(255, (colorLeftRange.B + colorRightRange.B)/2 + 60));
 				this.Refresh();
 			}
 		}
