@@ -280,6 +280,8 @@ namespace PrilaRen
 					else
 						offScreenDC.DrawLine(erasePen, nOffset+l, nEndY, nOffset+l, nOffset-1);
 				}
+				erasePen.Dispose();
+				drawSelectedPen.Dispose();
 			}
 			// Draw the select region in black
 			nStart = Math.Min(nCurPos, nPosStart);
@@ -297,6 +299,7 @@ namespace PrilaRen
 			else {
 				Pen blackPen = new Pen(Color.Black, 1);
 				offScreenDC.DrawLine(blackPen, x,y, x,y+height);
+				blackPen.Dispose();
 			}
 			// Draw the select histogram part
 			for(l=nStart; l<=nEnd;l++) {
@@ -310,6 +313,9 @@ namespace PrilaRen
 			// Draw the current offscreen buffer to the display
 			Rectangle r = new Rectangle(0,1,Width,Height);
 			g.DrawImage(offScreenBmp,r,r,GraphicsUnit.Pixel );
+			g.Dispose();
+			histogramPen.Dispose();
+			blackBrush.Dispose();
 
 			// Remembers this position so the next move knows which columns to restore.
 			nPosEnd = nCurPos;
@@ -324,6 +330,7 @@ namespace PrilaRen
 			get 
 			{
 				lPixelsCount = 0;
+				if (arHistogram == null) return lPixelsCount;
 				if (!bSelectMode) 
 				{
 					if (nPosEnd > -1)
