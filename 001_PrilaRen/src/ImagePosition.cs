@@ -229,6 +229,10 @@ namespace PrilaRen
             m_rectFore.Y = (ClientHeight - m_rectFore.Height) / 2 + m_iMargin;
 
             // The off-screen bitmap is recreated at the client size on every resize.
+            if (m_offScreenDC != null)
+                m_offScreenDC.Dispose();
+            if (m_offScreenBmp != null)
+                m_offScreenBmp.Dispose();
             m_offScreenBmp = new Bitmap(
               this.ClientRectangle.Width,
               this.ClientRectangle.Height);
@@ -271,7 +275,8 @@ namespace PrilaRen
             // The frame is built off screen and copied in one call, so the control does not
             // flicker.
             Rectangle mySourceRectangle = new Rectangle(0, 0, this.Width, this.Height);
-            this.CreateGraphics().DrawImage(
+            using (Graphics g = this.CreateGraphics())
+            g.DrawImage(
                this.m_offScreenBmp,
                mySourceRectangle,
                mySourceRectangle,
