@@ -45,7 +45,7 @@ namespace PrilaRen
 		{
 			if(m_bitmap != null)
 			{
-				Graphics g = this.CreateGraphics();
+				Graphics g = e.Graphics;
 
 				// Cast before dividing so ratios like 1/2 give 0.5 instead of 0.
 				float fFactor = (float)m_nFactor/m_nDenominator;
@@ -80,7 +80,7 @@ namespace PrilaRen
 		{
 			Bitmap bitmapTemp = m_bitmap;
 			
-			if(bDrag) bitmapTemp = m_bitmapDrag;
+			if(bDrag && m_bitmapDrag != null) bitmapTemp = m_bitmapDrag;
 
 			if(m_bitmap != null)
 			{
@@ -107,6 +107,7 @@ namespace PrilaRen
 				// The source rectangle is measured from m_bitmap's size but is also applied to the
 				// drag bitmap when dragging.
 				g.DrawImage(bitmapTemp, rc, orgRect, GraphicsUnit.Pixel);
+				g.Dispose();
 			}
 		}
 
