@@ -140,9 +140,13 @@ namespace PrilaRen
 
 			Region reg = new Region(this.ClientRectangle);
 			SolidBrush brsh = new SolidBrush(this.BackColor);
+			if(m_offScreenDC != null) m_offScreenDC.Dispose();
+			if(m_offScreenBmp != null) m_offScreenBmp.Dispose();
 			m_offScreenBmp = new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height);
 			m_offScreenDC = Graphics.FromImage(m_offScreenBmp);
 			m_offScreenDC.FillRegion(brsh, reg);
+			brsh.Dispose();
+			reg.Dispose();
 			int loop1 = m_arrColors.Length -1;
 			for(int i=0; i<loop1; i++)
 			{
@@ -260,7 +264,10 @@ namespace PrilaRen
 					{
 						m_arrPosition[m_iSelectedThumb] = e.Y - m_iOffetY;
 						this.m_numericPos.Value = m_arrPosition[m_iSelectedThumb];
-						DrawContent(this.CreateGraphics());
+						using(Graphics grpMove = this.CreateGraphics())
+						{
+							DrawContent(grpMove);
+						}
 					}
 				}
 			}
@@ -434,7 +441,7 @@ namespace PrilaRen
 					// the gradient becomes entry 255 and the bottom entry 0. With an offset of 10,
 					// i=0 reads y=10 into entry 255. The bitmap exists only after DrawContent has
 					// run at least once.
-					arrColors[255-i] = m_offScreenBmp.GetPixel(m_iOffetX,i+m_iOffetY);
+					arrColors[255-i] = (i < 255) ? m_offScreenBmp.GetPixel(m_iOffetX,i+m_iOffetY) : m_arrColors[m_arrColors.Length-1];
 				}
 				return arrColors;
 			}
