@@ -432,8 +432,8 @@ namespace PrilaRen
 		{
 			int nNewPoint = e.X - nStartX;
 
-			// if mode is "no selected pont" then do nothing
-			if (nMaxPonts == slHistogram.Count || nWorkMode == (int) WorkMode.None)
+			// if mode is "no selected pont" then do nothing; a new point needs room and a free level
+			if ((nWorkMode != (int) WorkMode.Select && (nMaxPonts == slHistogram.Count || slHistogram.ContainsKey(nNewPoint))) || nWorkMode == (int) WorkMode.None)
 			{
 				this.nCurPont = -1;
 				Refresh(null);
@@ -461,7 +461,7 @@ namespace PrilaRen
 			else
 			{
 				Point ptNew = new Point (e.X, e.Y);
-				// SortedList.Add throws if a point already has this key.
+				// The level is free: a taken one, such as the hidden last entry's 255, was refused above.
 				slHistogram.Add(nNewPoint, ptNew);
 				nCurPont = slHistogram.IndexOfKey(nNewPoint);
 			}
@@ -513,7 +513,7 @@ namespace PrilaRen
 					}
 					
 					// for last element change the X coordonate to 255
-					if ((slHistogram.Count - 2 == nCurPont))
+					if ((slHistogram.Count - 2 == nCurPont) && nCurPont != 0)
 					{
 						// The hidden final entry follows the visible last point, one pixel to its
 						// right.
@@ -603,6 +603,7 @@ namespace PrilaRen
 			testDC.FillRectangle(bgBrush, 0, 0, testBmp.Width, testBmp.Height);
 
 			// compute an array of points for the selected curve
+			arCurvePoints = new Point[slHistogram.Count];
 			for (int i = 0; i < slHistogram.Count; i ++)
 			{
 				arCurvePoints[i] = (Point)slHistogram.GetByIndex(i);
@@ -808,10 +809,11 @@ namespace PrilaRen
 			set
 			{
 				string curveStr = value;
+				SortedList slOld = (SortedList)slHistogram.Clone();
 				try
 				{
-					// The list is cleared before parsing, so on bad input it keeps only the points
-					// parsed before the failure. An empty string leaves it empty.
+					// The list is cleared before parsing; on bad input, including an empty string,
+					// the previous points are put back.
 					curveStr = curveStr.Trim();
 
 					// extract the string
@@ -847,6 +849,7 @@ namespace PrilaRen
 				}
 				catch (Exception)
 				{
+					slHistogram = slOld;
 					MessageBox.Show("Invalid content of the file", "Error",
 						MessageBoxButtons.OK);
 				}
