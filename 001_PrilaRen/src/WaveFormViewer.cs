@@ -175,7 +175,7 @@ namespace PrilaRen
             // Channel height depends on the client height, so every resize rebuilds the scaled
             // waves.
             this.InitViewer();
-            this.Invalidate();
+            this.Invalidate(true);
         }
 
         #region PROPERTIES
@@ -185,6 +185,7 @@ namespace PrilaRen
                 // Setting the count reallocates the baseline and wave arrays, so it must come
                 // before InitViewer.
                 this.nChannelsCount = value;
+                this.bViewerIsInitialized = false;
                 this.arBaseLines = new int[nChannelsCount];
                 this.arNormalizedWaves = new Point[nChannelsCount][];
             }
