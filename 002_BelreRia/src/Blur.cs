@@ -10,8 +10,7 @@ namespace BelreRia
 	public class CustomKernel
 	{
 		/// <summary>
-		/// The kernel is read as a square: Optimize uses the height as the row stride of Matrix, so
-		/// width and height must be equal.
+		/// The kernel is read row by row: Optimize uses the width as the row stride of Matrix.
 		/// </summary>
 		protected int nKernelWidth;
 		protected int nKernelHeight;
@@ -47,9 +46,8 @@ namespace BelreRia
 			for (int j = 0; j < nKernelHeight; ++j)
 				for (int i = 0; i < nKernelWidth; ++i)
 				{
-					// Row stride is nKernelHeight, which matches the width only for a square
-					// kernel.
-					if (arKernel[j * nKernelHeight + i] != 0)
+					// Row stride is nKernelWidth.
+					if (arKernel[j * nKernelWidth + i] != 0)
 					{
 						if (i < LeftMax)
 							LeftMax = i;
@@ -90,7 +88,7 @@ namespace BelreRia
 			for (int j = TopMax; j <= BottomMin; ++j)
 				for (int i = LeftMax; i <= RightMin; ++i)
 				{
-					arKernel[n++] = arKernel[j * nKernelHeight + i];
+					arKernel[n++] = arKernel[j * nKernelWidth + i];
 				}
 
 			// With an all-zero kernel of width 3 or more the bounds cross, and the size clamps to
