@@ -57,6 +57,7 @@ namespace BelreRia
 				clientArea2.FillRectangle(buttonColor, clientArea);
 				Pen strokeColor = new Pen(Color.FromArgb(nTransperancy,0,0,0),1);
 				clientArea2.DrawRectangle(strokeColor,clientArea);
+				clientArea2.Dispose();
 		}
 		else
 			base.WndProc(ref message);
