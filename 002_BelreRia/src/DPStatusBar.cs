@@ -155,7 +155,7 @@ namespace BelreRia
 		private void StatusBar_Resize(object sender, System.EventArgs e)
 		{
 		    Point pntStatus;
-		    pntStatus = this.Location;
+		    pntStatus = Point.Empty;
 		    // Places the progress control just right of the first two panels, so it has to rerun
 		    // whenever their widths change.
 		    pntStatus.X += contextInfo.Width + progressBarText.Width + 5;
@@ -244,7 +244,7 @@ namespace BelreRia
 					// Repeats the placement after the resize because the resize may have changed
 					// the text panel width.
 					Point pntStatus;
-					pntStatus = this.Location;
+					pntStatus = Point.Empty;
 					pntStatus.X += contextInfo.Width + progressBarText.Width + 5;
 					pntStatus.Y += 5;
 					
