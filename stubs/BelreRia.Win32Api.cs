@@ -1,7 +1,9 @@
-// Stand-in for the Windows shell and GDI calls of BelreRia's Win32Api (shell32 SHGetFileInfo, gdi32 GetPixel
-// and the COLORREF macros), which these machines lack. SHGetFileInfo names a type as the shell names one it
-// has no entry for ("JPG File") and gives the file's associated icon; GetPixel answers CLR_INVALID.
+// Stand-in for the Windows shell and GDI calls of BelreRia's Win32Api (shell32 SHGetFileInfo, user32 DestroyIcon,
+// gdi32 GetPixel and the COLORREF macros), which these machines lack. SHGetFileInfo names a type as the shell names
+// one it has no entry for ("JPG File") and gives the file's associated icon, kept until DestroyIcon releases it;
+// GetPixel answers CLR_INVALID.
 using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -33,6 +35,11 @@ namespace BelreRia
 		/// </summary>
 		public const uint CLR_INVALID = 0xFFFFFFFF;
 
+		/// <summary>
+		/// The icons handed out by SHGetFileInfo, by handle.
+		/// </summary>
+		private static Hashtable htIcons = new Hashtable();
+
 		public static IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags)
 		{
 			// like the shell, nothing is filled for a file it cannot find
@@ -40,8 +47,21 @@ namespace BelreRia
 				return IntPtr.Zero;
 			string strExt = Path.GetExtension(pszPath).TrimStart('.').ToUpper();
 			psfi.szTypeName = strExt == "" ? "File" : strExt + " File";
-			psfi.hIcon = Icon.ExtractAssociatedIcon(pszPath).Handle;
+			// the icon stays alive until DestroyIcon, as the shell's handle does
+			Icon icon = Icon.ExtractAssociatedIcon(pszPath);
+			psfi.hIcon = icon.Handle;
+			htIcons[psfi.hIcon] = icon;
 			return new IntPtr(1);
+		}
+
+		public static bool DestroyIcon(IntPtr hIcon)
+		{
+			Icon icon = (Icon)htIcons[hIcon];
+			if (icon == null)
+				return false;
+			htIcons.Remove(hIcon);
+			icon.Dispose();
+			return true;
 		}
 
 		public static uint GetPixel(IntPtr hdc, int x, int y)

@@ -17,8 +17,7 @@ namespace BelreRia
 	{
         /// <summary>
         /// Image index for the next icon added to imageList1. Each icon appended there takes the
-        /// next value, and imageList1 is never cleared, so the counter keeps growing across
-        /// refreshes.
+        /// next value; RefreshContent clears imageList1 and resets the counter on each refresh.
         /// </summary>
         int nIndex = 0;
         private System.ComponentModel.IContainer components;
@@ -86,6 +85,8 @@ namespace BelreRia
 
             SmallImageList = imageList1;
             LargeImageList = imageList1;
+            imageList1.Images.Clear();
+            nIndex = 0;
 
             try
             {
@@ -118,6 +119,7 @@ namespace BelreRia
        
                         System.Drawing.Icon myIcon  = Icon.FromHandle(shfi.hIcon);
                         imageList1.Images.Add(myIcon);
+                        Win32Api.DestroyIcon(shfi.hIcon);
 
                         item = Items.Add(fInfo.Name, nIndex++);
                     }
@@ -187,6 +189,7 @@ namespace BelreRia
 
                                 System.Drawing.Icon myIcon = Icon.FromHandle(shfi.hIcon);
                                 imageList1.Images.Add(myIcon);
+                                Win32Api.DestroyIcon(shfi.hIcon);
 
                                 item = Items.Add(strTempFileName, nIndex++);
                             }
@@ -818,10 +821,7 @@ namespace BelreRia
             {
                 Path = strOldPath;
             }
-            else
-            {
-                RefreshContent();
-            }     
+            RefreshContent();
             
             formCDWriter.RefreshSelectedSpace();
         }
@@ -1105,7 +1105,9 @@ namespace BelreRia
                         arFiles[nIndex++] = strFileName;
                     }
                 }
-                doFiles.SetData(DataFormats.FileDrop, true, arFiles);
+                string[] arDropFiles = new string[nIndex];
+                Array.Copy(arFiles, arDropFiles, nIndex);
+                doFiles.SetData(DataFormats.FileDrop, true, arDropFiles);
                 // From the CD only Copy is offered, so the source there is never moved away.
                 if (IsCDSelected)
                 {
@@ -1236,6 +1238,8 @@ namespace BelreRia
  
                             // Get the "Size" property 
                             attribute = wmi_HD["Size"]; 
+                            if (attribute == null)
+                                return 0;
                             lSize = Convert.ToInt64(attribute.ToString());
                             // Get the "FreeSpace" propety 
                             attribute = wmi_HD["FreeSpace"]; 
