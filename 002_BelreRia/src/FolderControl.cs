@@ -497,7 +497,7 @@ namespace BelreRia
 				if (cdPath == false || lvItem.ForeColor == SystemColors.GrayText)
 				{
 					string strTemp = strSelectedPath + "\\" + lvItem.Text;
-					strFiles[i++] = strTemp.Replace("\\","\\\\");
+					strFiles[i++] = strTemp.Replace(@"\\",@"\");
 				}
 			}
 
@@ -524,9 +524,9 @@ namespace BelreRia
 
 		private void contextMenu_Popup(object sender, System.EventArgs e)
 		{
-			// Rename and delete are disabled for an empty list. Copy keeps whatever state the
-			// previous popup left it in.
-			if (fileListControl.Items.Count == 0)
+			// Rename and delete are disabled for an empty list or when no item has focus. Copy
+			// keeps whatever state the previous popup left it in.
+			if (fileListControl.Items.Count == 0 || fileListControl.FocusedItem == null)
 			{
 				menuItemRename.Enabled = false;
 				menuItemDelete.Enabled = false;
