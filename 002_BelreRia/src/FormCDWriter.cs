@@ -632,6 +632,12 @@ public XPBurn.XPBurnCD xpBurn;
 		static private void RefreshStatus(object obj)
 		{
 			FormCDWriter cdFrm = (FormCDWriter)obj;
+			// controls are only updated on the thread that owns the form
+			if(cdFrm.InvokeRequired)
+			{
+				cdFrm.BeginInvoke(new TimerCallback(RefreshStatus), new object[] { obj });
+				return;
+			}
 			// check if burning is over
 			if(!cdFrm.bIsBurning){ return;}
 			// update time
@@ -833,6 +839,12 @@ public XPBurn.XPBurnCD xpBurn;
 		{
 			// Both this handler and OnExit set xpBurn to null after Dispose, so whichever runs
 			// second does nothing.
+			bIsBurning = false;
+			if(null != this.timer)
+			{
+				this.timer.Dispose();
+				this.timer = null;
+			}
 			if(null != this.xpBurn)
 			{
 				this.xpBurn.Dispose();
