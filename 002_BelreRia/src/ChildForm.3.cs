@@ -20,7 +20,8 @@ namespace BelreRia
 		{
 			dlg.Bitmap = Bitmap;
 			dlg.m_Processor = processor;
-			// The slider's setter leaves the text box at "0"; show the value the slider starts at.
+			// LevelValue's setter wrote the text with the Factor of that moment; a Factor set later
+			// changes what the slider's value reads as.
 			dlg.Controls["levelValue"].Text = (dlg.LevelValue / dlg.Factor).ToString();
 			bool bOK = dlg.ShowDialog(this) == DialogResult.OK;
 			if (bOK)

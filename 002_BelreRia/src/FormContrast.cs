@@ -66,12 +66,15 @@ namespace BelreRia
 				// The form owns its copy of the source bitmap and disposes it along with the
 				// components.
 				bmpOriginal.Dispose();
+
+				//dispose the objects
+				if (bmpPreview != null && DialogResult != DialogResult.OK)
+				{
+					PreviewBitmap.Dispose();
+				}
+				GC.Collect();
 			}
 			base.Dispose( disposing );
-		
-			//dispose the objects
-			PreviewBitmap.Dispose();
-			GC.Collect();
 		}
 
 		#region Windows Form Designer generated code
@@ -503,9 +506,9 @@ namespace BelreRia
 		private void trackBarValue_MouseWheel(object sender, MouseEventArgs e)
 		{
 			// The wheel updates the text first and then refreshes, because wheel moves do not come
-			// with a MouseUp.
-			trackBarValue_Scroll(sender,e);
-			trackBarValue_MouseUp(sender,e);
+			// with a MouseUp. Both run after the slider has taken the wheel's step.
+			BeginInvoke(new EventHandler(trackBarValue_Scroll), new object[] { sender, e });
+			BeginInvoke(new MouseEventHandler(trackBarValue_MouseUp), new object[] { sender, e });
 		}
 
 		#endregion
@@ -523,6 +526,7 @@ namespace BelreRia
 			set
 			{
 				trackBarValue.Value = value;
+				trackBarValue_Scroll(null, null);
 			}
 		}
 
