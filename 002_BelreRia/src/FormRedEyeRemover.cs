@@ -368,11 +368,14 @@ namespace BelreRia
 					components.Dispose();
 				}
 				bmpOriginal.Dispose();
+				// A preview handed out on OK belongs to the caller.
+				if( bmpPreview != null && DialogResult != DialogResult.OK )
+				{
+					PreviewBitmap.Dispose();
+				}
+				System.GC.Collect();
 			}
 			base.Dispose( disposing );
-
-			PreviewBitmap.Dispose();
-			System.GC.Collect();
 		}
 		#endregion
 
@@ -797,6 +800,7 @@ namespace BelreRia
 
 			if( m_Processor != null && bRefresh == true )
 			{
+				bmpPreview.Dispose();
 				bmpPreview = null;
 				// Processing always starts from a fresh copy of the original, so repeated changes
 				// never stack.
@@ -905,9 +909,9 @@ namespace BelreRia
 		private void trackBarValue_MouseWheel(object sender, MouseEventArgs e)
 		{
 			// The text is updated first, then the preview is processed with a non-null sender, so
-			// the refresh is forced.
-			trackBarValue_Scroll( sender, e );
-			trackBarValue_MouseUp( sender, e );
+			// the refresh is forced. Both run after the slider has taken the wheel's step.
+			BeginInvoke( new EventHandler( trackBarValue_Scroll ), new object[] { sender, e } );
+			BeginInvoke( new MouseEventHandler( trackBarValue_MouseUp ), new object[] { sender, e } );
 		}
 
 		private void radioButtonUser_CheckedChanged(object sender, System.EventArgs e)
