@@ -744,6 +744,10 @@ namespace BelreRia
 
 		private void trackBar_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			Bitmap bmpTemp = bmpPreview;
+			bmpPreview = null;
+			if (bmpTemp != null && bmpTemp != bmpOriginal)
+				bmpTemp.Dispose();
 			bmpPreview = (Bitmap)bmpOriginal.Clone();
 			selection.SelectionRect = panelPreview.VisibleRectangle;
 
@@ -785,9 +789,10 @@ namespace BelreRia
 
 		private void trackBar_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			trackBar_Scroll(sender, e);
-			// A wheel change raises neither Scroll nor MouseUp, so both handlers run here.
-			trackBar_MouseUp(sender, e);
+			// A wheel change raises neither Scroll nor MouseUp, so both handlers run here, after the
+			// slider has taken the wheel's step.
+			BeginInvoke(new System.EventHandler(this.trackBar_Scroll), new object[] { sender, e });
+			BeginInvoke(new System.Windows.Forms.MouseEventHandler(this.trackBar_MouseUp), new object[] { sender, e });
 		}
 
 
@@ -823,6 +828,7 @@ namespace BelreRia
 					m_nMax = 255;
 
 					trackBarBlue.Value = 0;
+					levelBValue.Text = "0";
 					// Leaving gamma mode resets blue to 0 before the range changes, and linking
 					// copies it to the other channels.
 					ImplementLink(trackBarBlue);					
