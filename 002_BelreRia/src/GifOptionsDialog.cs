@@ -65,12 +65,13 @@ namespace BelreRia
 			if (m_method == ReductionMethod.optimized)
 			{
 				m_radioOptimized.Checked = true;
-				m_comboPalette.Enabled=true;
 			}
 			if (m_method == ReductionMethod.widows)
 			{
 				m_radioWindows.Checked = true;
 			}
+			m_checkTransperant.Enabled = m_method != ReductionMethod.difusion;
+			m_comboPalette.Enabled = m_method == ReductionMethod.optimized;
 			m_checkTransperant.Checked = m_bTransperant;
 			// Setting the index raises SelectedIndexChanged, which writes the same value back into
 			// m_palette.
