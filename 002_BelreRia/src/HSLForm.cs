@@ -642,6 +642,7 @@ namespace BelreRia
 
 		private void trackBar_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
+			Bitmap bmpOld = bmpPreview;
 			bmpPreview = (Bitmap)bmpOriginal.Clone();
 
 			selection.SelectionRect = panelPreview.VisibleRectangle;
@@ -652,6 +653,10 @@ namespace BelreRia
 					cbPreview.Checked, selection, filter);
 			}
 			panelPreview.Bitmap = bmpPreview;
+			if (bmpOld != null && bmpOld != bmpOriginal)
+			{
+				bmpOld.Dispose();
+			}
 		}
 
 		private void comboBoxZoom_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -685,12 +690,13 @@ namespace BelreRia
 		private void trackBar_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// Syncs the text box first so both show the new value, then reprocesses.
-			trackBar_Scroll(sender, e);
-			trackBar_MouseUp(sender, e);
+			BeginInvoke(new System.EventHandler(this.trackBar_Scroll), new object[] { sender, e });
+			BeginInvoke(new System.Windows.Forms.MouseEventHandler(this.trackBar_MouseUp), new object[] { sender, e });
 		}
 
 		private void hslRangeBar_RangeChanged(object sender, EventArgs e)
 		{
+			Bitmap bmpOld = bmpPreview;
 			bmpPreview = (Bitmap)bmpOriginal.Clone();
 
 			selection.SelectionRect = panelPreview.VisibleRectangle;
@@ -701,6 +707,10 @@ namespace BelreRia
 					cbPreview.Checked, selection, filter);
 			}
 			panelPreview.Bitmap = bmpPreview;
+			if (bmpOld != null && bmpOld != bmpOriginal)
+			{
+				bmpOld.Dispose();
+			}
 		}
 
 		public int LevelHue
