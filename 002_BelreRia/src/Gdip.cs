@@ -13,5 +13,11 @@ namespace BelreRia
 		/// </summary>
 		[DllImport("gdiplus.dll", ExactSpelling = true)]
 		public static extern int GdipCreateBitmapFromGdiDib(IntPtr bitmapInfo, IntPtr pixelData, ref IntPtr gpBitmap);
+
+		/// <summary>
+		/// Releases a GDI+ image made by the flat API.
+		/// </summary>
+		[DllImport("gdiplus.dll", ExactSpelling = true)]
+		public static extern int GdipDisposeImage(IntPtr image);
 	}
 }
