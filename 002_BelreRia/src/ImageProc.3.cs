@@ -789,6 +789,8 @@ namespace BelreRia
 
 			bmp.UnlockBits( bmData );
 			tmp.UnlockBits( bmTmp );
+			objSelectionProcessor.ImplementMask();
+			objSelectionProcessor.Dispose();
 			tmp.Dispose();
 			GC.Collect();
 			return true;
