@@ -20,11 +20,13 @@ namespace BelreRia
 
             // Params check
             if (fRadius < 0) return false;
+            // The window may not be larger than the selection, so the radius is capped to fit it.
+            fRadius = Math.Min(fRadius, (Math.Min(selectedRect.Width, selectedRect.Height) - 1) / 2f);
             // Truncation can make iRadius even, for example 4 for fRadius 1.5. Then nLeft is 1 and
             // nRight is 2, so the window sits one pixel further to the right.
             int iRadius = (int)(fRadius * 2 + 1);
             // A radius below 0.5 gives a one-pixel window, so the bitmap is left untouched.
-            if (iRadius == 1) return true;
+            if (iRadius <= 1) return true;
 
             // Each output is (window sum + center * half) / mask. The window holds iRadius samples
             // and the center gets half extra weight, so mask = iRadius + half keeps a flat area
