@@ -107,10 +107,11 @@ namespace BelreRia
 				pEnd = pSrcLine + (numBlur / 2) * 3;  
 				
 				// These are the first nZeroLength columns, where the full kernel would reach left
-				// of the row. The leading taps reuse the pixel at pDst, which is not advanced.
+				// of the row. The leading taps reuse the row's first pixel at pDst, which is not
+				// advanced; the taps after them read on from there.
 				for (nIndex = 0; nIndex < nDXLoops; ++nIndex)
 				{
-					pDst = pSrcLine;
+					pDst = pSrcLine - nIndex * 3;
 					lapLine.ClearSum();
 					for (chIndex = 0; chIndex < (numBlur / 2 - nIndex); chIndex++)
 					{
@@ -118,7 +119,7 @@ namespace BelreRia
 						lapLine.SumG += pWeight[chIndex] * (*(pDst + 1));
 						lapLine.SumR += pWeight[chIndex] * (*(pDst + 2));
 					}
-					for (chIndex = (numBlur / 2); chIndex < numBlur; ++chIndex)
+					for (chIndex = numBlur / 2 - nIndex; chIndex < numBlur; ++chIndex)
 					{
 						lapLine.SumB += pWeight[chIndex] * (*pDst++);
 						lapLine.SumG += pWeight[chIndex] * (*pDst++);
@@ -260,15 +261,15 @@ namespace BelreRia
 				pEnd = pDstLine + (numBlur / 2) * bitmapStride;
 				for (nDYBlur = 0; nDYBlur < nTotalLoops; ++nDYBlur)
 				{
-					pDst = pDstLine;
+					pDst = pDstLine - nDYBlur * bitmapStride;
 					lapLine.ClearSum();
-					for (nIndex = 0; nIndex < numBlur / 2 - nVerticalLoop; nIndex++)
+					for (nIndex = 0; nIndex < numBlur / 2 - nDYBlur; nIndex++)
 					{
 						lapLine.SumB += pWeight[nIndex] * (*pDst);
 						lapLine.SumG += pWeight[nIndex] * (*(pDst + 1));
 						lapLine.SumR += pWeight[nIndex] * (*(pDst + 2));
 					}
-					for (nIndex = (numBlur / 2); nIndex < numBlur; ++nIndex)
+					for (nIndex = numBlur / 2 - nDYBlur; nIndex < numBlur; ++nIndex)
 					{
 						lapLine.SumB += pWeight[nIndex] * (*pDst++);
 						lapLine.SumG += pWeight[nIndex] * (*pDst++);
@@ -333,8 +334,8 @@ namespace BelreRia
 					pSrcLine = (byte*)(void*)pScan0 + nDYLoops * bitmapStride + nVerticalLoop * 3;
 					pDstLine = (byte*)(void*)pTempScan0 + nDYLoops * bitmapStride + nVerticalLoop * 3;  
 					pDst = (byte*)(void*)pTempScan0 + (rcSelection.Height - numBlur) * bitmapStride + nVerticalLoop * 3;
-					pSrc = pDstLine - nHalfNumBlur * 3;
-					pEnd = pDstLine + (nHalfNumBlur - 1) * 3;   
+					pSrc = pDstLine - nHalfNumBlur * bitmapStride;
+					pEnd = pDstLine + (nHalfNumBlur - 1) * bitmapStride;   
 
 				lapLine.ClearSum();
 				nLineDX = 1;
@@ -761,7 +762,7 @@ namespace BelreRia
 			{
 				for (int dx = nWidth / 2; dx < rcSelection.Width - nWidth / 2; dx++)
 				{
-					byte r_sum = 0, g_sum = 0, b_sum = 0;
+					double r_sum = 0, g_sum = 0, b_sum = 0;
 					byte rr, gg, bb;
               
 					for (int my = 0; my < nHeight; my++)
@@ -775,15 +776,15 @@ namespace BelreRia
 							gg = pTemp[pSrcIndex++];
 							rr = pTemp[pSrcIndex];
 							int pIndex = mx + my * nWidth;
-							b_sum += (byte)(bb * GMatrix[pIndex]);
-							g_sum += (byte)(gg * GMatrix[pIndex]);
-							r_sum += (byte)(rr * GMatrix[pIndex]);
+							b_sum += bb * GMatrix[pIndex];
+							g_sum += gg * GMatrix[pIndex];
+							r_sum += rr * GMatrix[pIndex];
 						}
 					}
 					int pDstIndex = dx * 3 + dy * bitmapStride;
-					pSrc[pDstIndex++] = b_sum;
-					pSrc[pDstIndex++] = g_sum;
-					pSrc[pDstIndex] = r_sum;
+					pSrc[pDstIndex++] = (byte)(b_sum + 0.5);
+					pSrc[pDstIndex++] = (byte)(g_sum + 0.5);
+					pSrc[pDstIndex] = (byte)(r_sum + 0.5);
 				}
 			}
 
