@@ -30,7 +30,7 @@ namespace BelreRia
             progressBar.Invoke(1, 200.ToString() + ";" + 20.ToString());
             // Steps are counted per tenth of the rows, so the horizontal pass accounts for about
             // ten steps.
-            int percentage = selectionRectangle.Height / 10;
+            int percentage = Math.Max(1, selectionRectangle.Height / 10);
             int percentageIndex = 1;
 
             if (fRadius < 0)
@@ -325,7 +325,7 @@ namespace BelreRia
                 }
 
                 // The vertical pass counts its steps per tenth of the columns.
-                percentage = selectionRectangle.Width/10;
+                percentage = Math.Max(1, selectionRectangle.Width/10);
                 percentageIndex = 0;
                 #region vertical filter
 
@@ -493,7 +493,7 @@ namespace BelreRia
                     if(Math.Abs((*(pStart))-((byte)nSum))>unsharp_threshold)
                         (*(pStart)) = ((byte)nSum);
 
-                    long offset = (x*3)+(widthEnd*stride);
+                    long offset = (x*3)+((widthEnd+1)*stride);
                     pStart = (byte *)scan0 + offset;
                     pw = (byte *)scan0Temp + offset;
 
@@ -501,8 +501,8 @@ namespace BelreRia
                     // Bottom edge: summing starts kw rows above the last row, and that first row
                     // is weighted 2.
                     ptrTempR = (byte *)scan0Temp + ((selectionRectangle.Height-iKernelWidth)*stride) + (x*3);
-                    ptrTempW = (pw-(i_Half*3));
-                    p = pw+((i_Half-1)*3);
+                    ptrTempW = (pw-(i_Half*stride));
+                    p = pw+((i_Half-1)*stride);
                     objKernel.ClearSum();
                     width_weight = 1;
                     int iTemp = selectionRectangle.Height-iKernelWidth+1;
@@ -601,7 +601,7 @@ namespace BelreRia
             Rectangle selectionRectangle=objSelectionProcessor.SelectionRectangle;
             progressBar.Invoke(1, 200.ToString()+";"+10.ToString());
             // Steps are counted per twentieth of the rows.
-            int percentage = selectionRectangle.Height/20;
+            int percentage = Math.Max(1, selectionRectangle.Height/20);
             int percentageIndex = 1;
             int iKernelWidth = kernel.KernelWidth;
             int iKernelHeight = kernel.KernelHeight;
@@ -760,7 +760,7 @@ namespace BelreRia
             SelectionProcessor objSelectionProcessor=new SelectionProcessor(bmp,objSelection);
             Rectangle selectionRectangle=objSelectionProcessor.SelectionRectangle;
             progressBar.Invoke(1, 200.ToString()+";"+10.ToString());
-            int percentage = selectionRectangle.Height/20;
+            int percentage = Math.Max(1, selectionRectangle.Height/20);
             int percentageIndex = 1;
             int iKernelWidth = kernel.KernelWidth;
             int iKernelHeight = kernel.KernelHeight;
