@@ -346,6 +346,7 @@ namespace BelreRia
 			IntPtr ImageScan0 = prImage.Scan0;
 			// This is the padding at the end of each locked row, skipped to reach the next row.
 			int byteOffset = finalStride - (rcImage.Width * 3);
+			int imageOffset = prImage.Stride - (rcImage.Width * 3);
 
 			byte* pFinal = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -359,7 +360,7 @@ namespace BelreRia
 					*(pFinal + 2) = (byte)((*(pFinal + 2) * (1f - fOpacity)) + (*(pImage + 2) * fOpacity));
 				}
 				pFinal += byteOffset;
-				pImage += byteOffset;
+				pImage += imageOffset;
 			}
 
 			bmpFinal.UnlockBits(prFinal);
@@ -380,6 +381,7 @@ namespace BelreRia
 			IntPtr Scan0 = prFinal.Scan0;
 			IntPtr ImageScan0 = prImage.Scan0;
 			int byteOffset = finalStride - (rcImage.Width * 3);
+			int imageOffset = prImage.Stride - (rcImage.Width * 3);
 
 			byte* pFinal = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -417,7 +419,7 @@ namespace BelreRia
 					*(pFinal + 2) = (byte)((*(pFinal + 2) * (1f - fCO)) + (*(pImage + 2) * fCO));
 				}
 				pFinal += byteOffset;
-				pImage += byteOffset;
+				pImage += imageOffset;
 			}
 
 			bmpFinal.UnlockBits(prFinal);
@@ -440,6 +442,7 @@ namespace BelreRia
 			IntPtr Scan0 = prFinal.Scan0;
 			IntPtr ImageScan0 = prImage.Scan0;
 			int byteOffset = finalStride - rcImage.Width * 3;
+			int imageOffset = prImage.Stride - (rcImage.Width * 3);
 
 			byte* pFinal = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -471,7 +474,7 @@ namespace BelreRia
 					*(pFinal + 2) = (byte)((*(pFinal + 2) * (1f - fCO)) + (*(pImage + 2) * fCO));
 				}
 				pFinal += byteOffset;
-				pImage += byteOffset;
+				pImage += imageOffset;
 			}
 
 			bmpFinal.UnlockBits(prFinal);
@@ -492,6 +495,7 @@ namespace BelreRia
 			IntPtr Scan0 = prFinal.Scan0;
 			IntPtr ImageScan0 = prImage.Scan0;
 			int byteOffset = finalStride - (rcImage.Width * 3);
+			int imageOffset = prImage.Stride - (rcImage.Width * 3);
 
 			int midX = rcImage.Width / 2;
 			int midY = rcImage.Height / 2;
@@ -533,7 +537,7 @@ namespace BelreRia
 					*(pFinal + 2) = (byte)((*(pFinal + 2) * (1f - fCO)) + (*(pImage + 2) * fCO));
 				}
 				pFinal += byteOffset;
-				pImage += byteOffset;
+				pImage += imageOffset;
 			}
 
 			bmpFinal.UnlockBits(prFinal);
@@ -616,6 +620,7 @@ namespace BelreRia
 			IntPtr Scan0 = prResult.Scan0;
 			IntPtr ImageScan0 = prFore.Scan0;
 			int byteOffset = srcStride - (rcProcess.Width * 3);
+			int foreOffset = prFore.Stride - (rcProcess.Width * 3);
 
 			byte* pSrc = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -643,7 +648,7 @@ namespace BelreRia
 					}
 				}
 				pSrc += byteOffset;
-				pImage += byteOffset;
+				pImage += foreOffset;
 			}
 
 			bmpResult.UnlockBits(prResult);
@@ -662,6 +667,7 @@ namespace BelreRia
 			IntPtr Scan0 = prResult.Scan0;
 			IntPtr ImageScan0 = prFore.Scan0;
 			int byteOffset = srcStride - (rcProcess.Width * 3);
+			int foreOffset = prFore.Stride - (rcProcess.Width * 3);
 
 			byte* pSrc = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -689,7 +695,7 @@ namespace BelreRia
 					}
 				}
 				pSrc += byteOffset;
-				pImage += byteOffset;
+				pImage += foreOffset;
 			}
 
 			bmpResult.UnlockBits(prResult);
@@ -708,6 +714,7 @@ namespace BelreRia
 			IntPtr Scan0 = prResult.Scan0;
 			IntPtr ImageScan0 = prFore.Scan0;
 			int byteOffset = srcStride - (rcProcess.Width * 3);
+			int foreOffset = prFore.Stride - (rcProcess.Width * 3);
 
 			byte* pSrc = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -735,7 +742,7 @@ namespace BelreRia
 					}
 				}
 				pSrc += byteOffset;
-				pImage += byteOffset;
+				pImage += foreOffset;
 			}
 
 			bmpResult.UnlockBits(prResult);
@@ -754,6 +761,7 @@ namespace BelreRia
 			IntPtr Scan0 = prResult.Scan0;
 			IntPtr ImageScan0 = prFore.Scan0;
 			int byteOffset = srcStride - (rcProcess.Width * 3);
+			int foreOffset = prFore.Stride - (rcProcess.Width * 3);
 
 			byte* pSrc = (byte*)(void*)Scan0;
 			byte* pImage = (byte*)(void*)ImageScan0;
@@ -781,7 +789,7 @@ namespace BelreRia
 					}
 				}
 				pSrc += byteOffset;
-				pImage += byteOffset;
+				pImage += foreOffset;
 			}
 
 			bmpResult.UnlockBits(prResult);
