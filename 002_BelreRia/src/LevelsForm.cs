@@ -677,9 +677,9 @@ namespace BelreRia
             float fMiddleStepLeft;
             float fMiddleStepRight;
             // Each source level i maps first to 0..255 through the input points, then into the
-            // output range. With output 50..200, fStepBar is 150/256 ≈ 0.586, so a mapped 128
-            // becomes (int)(50 + 75 + 0.5) = 125.
-            float fStepBar = (colorRangeBar.RangeMaximum - colorRangeBar.RangeMinimum) / 256.0f;
+            // output range. With output 50..200, fStepBar is 150/255 ≈ 0.588, so a mapped 128
+            // becomes (int)(50 + 75.3 + 0.5) = 125.
+            float fStepBar = (colorRangeBar.RangeMaximum - colorRangeBar.RangeMinimum) / 255.0f;
             int value = 0;
 
             // Float division: if the middle equals the minimum (or the maximum) the step is
