@@ -277,6 +277,8 @@ namespace BelreRia
 			Graphics g = this.CreateGraphics();
 			// Paint parts
 			g.FillRectangle(bs, grad);
+			g.Dispose();
+			bs.Dispose();
 
 			UpdateToolBar(); 
 		}
@@ -336,12 +338,13 @@ namespace BelreRia
 		}
 
 		/// <summary>
-		/// ActiveMdiChild is null when no child is open, and GetType then throws.
+		/// With no child open there is no selection, and Crop is left as it is.
 		/// </summary>
 		private void menuItemImage_Popup(object sender, System.EventArgs e)
 		{
 			// Crop is enabled only when the active child has a selection object with a live
 			// selection.
+			if (ActiveMdiChild == null) return;
 			Type ChildType = ActiveMdiChild.GetType(); 
 			if (ChildType == typeof(ChildForm)) 
 			{
@@ -371,6 +374,7 @@ namespace BelreRia
 		/// </summary>
 		private void menuItemImage_Click(object sender, System.EventArgs e)
 		{
+			if (ActiveMdiChild == null) return;
 			Type ChildType = ActiveMdiChild.GetType(); 
 			if (ChildType == typeof(ChildForm)) 
 			{
@@ -507,6 +511,7 @@ namespace BelreRia
 		private void menuItemColors_Click(object sender, System.EventArgs e)
 		{
 			// Forward command onto target form
+			if (ActiveMdiChild == null) return;
 			Type ChildType = ActiveMdiChild.GetType(); 
 			if (ChildType == typeof(ChildForm)) 
 			{
@@ -693,7 +698,7 @@ namespace BelreRia
 					Bitmap bitmap = null;
 					if(e.Data.GetDataPresent(typeof(System.Drawing.Imaging.Metafile))) 
 					{
-						bitmap = (Bitmap)e.Data.GetData(typeof(System.Drawing.Imaging.Metafile));
+						bitmap = new Bitmap((Image)e.Data.GetData(typeof(System.Drawing.Imaging.Metafile)));
 					} 
 					else if(e.Data.GetDataPresent(typeof(System.Drawing.Bitmap))) 
 					{
