@@ -372,11 +372,13 @@ namespace BelreRia
 					else
 						sizeImage.Width = (int)(fValue*fResolution+0.5f);
 				}
-				// Width is kept within 1..32766. Writing the clamped text raises this handler
+				// Width is kept within 1..32766. Writing the clamped upper bound raises this handler
 				// again, and it parses to the same bound.
 				if( sizeImage.Width < 1 ){
 					sizeImage.Width = 1;
-					tbWidth.Text = "1";
+					bUpdate = false;
+					tbWidth.Text = PixelText(1);
+					bUpdate = true;
 				}
 				if( sizeImage.Width > 32766 ){
 					sizeImage.Width = 32766;
@@ -386,7 +388,9 @@ namespace BelreRia
 			}
 			catch( Exception ){
 				// Text that cannot be parsed is replaced with 1 pixel.
-				tbWidth.Text = "1";
+				bUpdate = false;
+				tbWidth.Text = PixelText(1);
+				bUpdate = true;
 				sizeImage.Width = 1;
 			}
 
@@ -411,7 +415,9 @@ namespace BelreRia
 				}
 				if( sizeImage.Height < 1 ){
 					sizeImage.Height = 1;
-					tbHeight.Text = "1";
+					bUpdate = false;
+					tbHeight.Text = PixelText(1);
+					bUpdate = true;
 				}
 				if( sizeImage.Height > 32766 ){
 					sizeImage.Height = 32766;
@@ -420,7 +426,9 @@ namespace BelreRia
 				
 			}
 			catch( Exception ){
-				tbHeight.Text = "1";
+				bUpdate = false;
+				tbHeight.Text = PixelText(1);
+				bUpdate = true;
 				sizeImage.Height = 1;
 			}
 		}
@@ -525,14 +533,24 @@ namespace BelreRia
 			}
 		}
 
+		private string PixelText( int nPixels ){
+			if( cbImageUnits.Text == "inches" )
+				return Math.Round(nPixels/fResolution,2).ToString();
+			if( cbImageUnits.Text == "cm" )
+				return Math.Round(nPixels*2.54f/fResolution,2).ToString();
+			return nPixels.ToString();
+		}
+
 		public Size ImageSize{
 			get{
 				return sizeImage;
 			}
 			set{
 				sizeImage = value;
-				tbWidth.Text = sizeImage.Width.ToString();
-				tbHeight.Text = sizeImage.Height.ToString();
+				bUpdate = false;
+				tbWidth.Text = PixelText(sizeImage.Width);
+				tbHeight.Text = PixelText(sizeImage.Height);
+				bUpdate = true;
 			}
 		}
 		/// <summary>
