@@ -628,8 +628,15 @@ namespace BelreRia
 
 		private void btCancel_Click(object sender, System.EventArgs e)
 		{
-			// Undoes the live edits before DialogResult Cancel closes the dialog.
-			RestoreSettings();
+			// DialogResult Cancel closes the dialog, and closing undoes the live edits.
+		}
+
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			base.OnClosing(e);
+			// Closing by any route other than OK puts back the snapshot taken at load.
+			if (!e.Cancel && this.DialogResult != DialogResult.OK)
+				RestoreSettings();
 		}
 
 		/// <summary>
