@@ -376,7 +376,7 @@ namespace BelreRia
 			curDir = Directory.GetCurrentDirectory();
 			PalettePath = curDir+"\\Palettes\\";
 
-			arFiles = (String[])Directory.GetFiles(PalettePath,"*.pal");
+			arFiles = Directory.Exists(PalettePath) ? (String[])Directory.GetFiles(PalettePath,"*.pal") : new String[0];
 
 			// Read file names
 			int select=0;
@@ -400,7 +400,7 @@ namespace BelreRia
 
 				try
 				{
-					FileStream tmpStrm = new FileStream(arFiles[cbPalettes.SelectedIndex],FileMode.Open,FileAccess.ReadWrite,FileShare.ReadWrite);
+					FileStream tmpStrm = new FileStream(arFiles[cbPalettes.SelectedIndex],FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 					byte b=(byte)tmpStrm.ReadByte();
 					// The first byte of a palette file gives the length of a header to skip; the
 					// 768 bytes after it are 256 red, green, blue triples in that order.
@@ -473,7 +473,7 @@ namespace BelreRia
 
 			try
 			{
-				FileStream tmpStrm = new FileStream(arFiles[cbPalettes.SelectedIndex],FileMode.Open,FileAccess.ReadWrite,FileShare.ReadWrite);
+				FileStream tmpStrm = new FileStream(arFiles[cbPalettes.SelectedIndex],FileMode.Open,FileAccess.Read,FileShare.ReadWrite);
 				byte b=(byte)tmpStrm.ReadByte();
 				tmpStrm.Seek(b,SeekOrigin.Current);
 				tmpStrm.Read(pal,0,768);
