@@ -353,8 +353,8 @@ namespace BelreRia
         public void DrawFreeSelection(GraphicsPath path)
         {
             // Draws straight onto the window outside Paint, so the next repaint covers it.
-            Graphics g = Graphics.FromHwnd(frmParent.Handle);
-            g.DrawPath(this.dashPen1, path);
+            using (Graphics g = Graphics.FromHwnd(frmParent.Handle))
+                g.DrawPath(this.dashPen1, path);
         }
 
         /// <summary>
@@ -405,10 +405,12 @@ namespace BelreRia
                 catch (Exception)
                 {
                     // Returns before tek flips, so the next call retries with the same pen.
+                    g.Dispose();
                     return;
                 }
             }
 
+            g.Dispose();
             tek = !tek;
         }
 
