@@ -124,6 +124,7 @@ namespace BelreRia
 
             // allow access again!!!
             selectMaskBmp.UnlockBits(sfData);
+            selectMaskBmp.Dispose();
             bmpImage.UnlockBits(bmData);
 
             selImage.UnlockBits(dgData);
