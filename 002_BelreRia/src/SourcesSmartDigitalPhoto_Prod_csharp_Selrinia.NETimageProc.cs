@@ -75,7 +75,7 @@ namespace BelreRia
 				int nOffset3 = rct.Height - 2;
 				// top
 				// Red
-				int nPixel = (int)( ( 
+				ClampedPixel nPixel = (int)( ( 
 					m.ac11[*( pDst + 2 )] + 
 					m.ac12[*( pDst + 2 )] + 
 					m.ac13[*( pDst + 5 )] +
@@ -87,7 +87,7 @@ namespace BelreRia
 					m.ac33[pDst[nStride16]]
 					) / m.Factor );
 				// ac11..ac33 are indexed by a byte value, so each term is a per-position lookup.
-				// Their sum divided by Factor is truncated to int and then cast to byte.
+				// Their sum divided by Factor is truncated to int and then clamped to 0..255 by the cast to byte.
 				pSrc[nStride3] = (byte) nPixel;
 
 				// Green
@@ -553,6 +553,24 @@ namespace BelreRia
 			GC.Collect () ;
 
 			return true ;
+		}
+
+		// Holds a filtered channel value; casting it to byte limits it to 0..255.
+		private struct ClampedPixel
+		{
+			private int value ;
+
+			public static implicit operator ClampedPixel ( int v )
+			{
+				ClampedPixel p ;
+				p.value = v ;
+				return p ;
+			}
+
+			public static explicit operator byte ( ClampedPixel p )
+			{
+				return (byte) ( p.value < 0 ? 0 : ( p.value > 255 ? 255 : p.value ) ) ;
+			}
 		}
 	}
 }
