@@ -171,6 +171,7 @@ namespace BelreRia
             // TBControl
             // 
             this.BackColor = System.Drawing.SystemColors.AppWorkspace;
+            this.Controls.Add(this.ImageToolBar);
         }
 	}
 }
