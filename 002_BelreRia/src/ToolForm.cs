@@ -311,6 +311,12 @@ namespace BelreRia
 					mainForm.CurrentCursor = Cursors.Default;
 				}
 
+				if (nPushedButton != -1)
+				{
+					toolBar.Buttons[nPushedButton].Pushed = false;
+					toolBar.Buttons[nPushedButton].ImageIndex = nPushedButton*2;
+				}
+
 				nPushedButton = -1;
 
 				return;
@@ -330,6 +336,8 @@ namespace BelreRia
 					{
 						toolBar.Buttons[nPushedButton].Pushed = false;
 						toolBar.Buttons[nPushedButton].ImageIndex = nPushedButton*2;
+						childForm.RectSelectionMode = false;
+						childForm.FreeSelectionMode = false;
 					}
 
 					nPushedButton = e.Button.Parent.Buttons.IndexOf(e.Button);
