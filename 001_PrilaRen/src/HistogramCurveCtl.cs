@@ -220,8 +220,8 @@ namespace PrilaRen
 		private void HistogramCtl_MouseDown(object sender, MouseEventArgs e)
 		{
 			int x = e.X - this.nStartX;
-			// Deselects when the 16-point limit is reached or no mode is active.
-			if((this.nMaxPonts == this.slHistogram.Count) || (this.nWorkMode == (int)WorkMode.None))
+			// Deselects when a new point would pass the 16-point limit or no mode is active.
+			if((this.nMaxPonts == this.slHistogram.Count && this.nWorkMode != (int)WorkMode.Select) || (this.nWorkMode == (int)WorkMode.None))
 			{
 				this.nCurPont = -1;
 				Refresh(null);
@@ -461,12 +461,13 @@ namespace PrilaRen
 			set
 			{
 				String strPoints = value;
+				SortedList slOld = (SortedList)slHistogram.Clone();
 				try
 				{
 					strPoints = strPoints.Trim();
 					String[] ar = strPoints.Split(null);
-					// The list is cleared before parsing, so an exception midway leaves only the
-					// points read so far.
+					// The list is cleared before parsing; on bad input the previous points are put
+					// back.
 					slHistogram.Clear();
 					for(int i=0; i<ar.Length; i++)
 					{
@@ -493,6 +494,7 @@ namespace PrilaRen
 				}
 				catch(Exception)
 				{
+					slHistogram = slOld;
 					MessageBox.Show("Invalid content of the file",    
 						"Error",   
 						MessageBoxButtons.OK );
