@@ -35,6 +35,7 @@ namespace BelreRia {
 
             // offset
             int nOffset = stride - rcProcess.Width * 3;
+            int nForeOffset = bmDataFore.Stride - rcProcess.Width * 3;
 
             // source pointers
             byte* ptrResult = (byte*) (void*) scanResult;
@@ -65,7 +66,7 @@ namespace BelreRia {
                     }
                 }
                 ptrResult += nOffset;
-                ptrFore += nOffset;
+                ptrFore += nForeOffset;
             }
 
             // Unlock in the reverse order of locking. An exception inside the loop would leave
@@ -97,6 +98,7 @@ namespace BelreRia {
 
             // offset
             int nOffset = stride - rcProcess.Width * 3;
+            int nForeOffset = bmDataFore.Stride - rcProcess.Width * 3;
 
             // source pointers
             byte* ptrResult = (byte*)(void*)scanResult;
@@ -124,7 +126,7 @@ namespace BelreRia {
                     }
                 }
                 ptrResult += nOffset;
-                ptrFore += nOffset;
+                ptrFore += nForeOffset;
             }
 
             bmpResult.UnlockBits(bmDataResult);
@@ -153,6 +155,7 @@ namespace BelreRia {
 
             // offset
             int nOffset = stride - rcProcess.Width * 3;
+            int nForeOffset = bmDataFore.Stride - rcProcess.Width * 3;
 
             // source pointers
             byte* ptrResult = (byte*)(void*)scanResult;
@@ -180,7 +183,7 @@ namespace BelreRia {
                     }
                 }
                 ptrResult += nOffset;
-                ptrFore += nOffset;
+                ptrFore += nForeOffset;
             }
 
             bmpResult.UnlockBits(bmDataResult);
@@ -210,6 +213,7 @@ namespace BelreRia {
 
             // offset
             int nOffset = stride - rcProcess.Width * 3;
+            int nForeOffset = bmDataFore.Stride - rcProcess.Width * 3;
 
             // source pointers
             byte* ptrResult = (byte*)(void*)scanResult;
@@ -239,7 +243,7 @@ namespace BelreRia {
                     }
                 }
                 ptrResult += nOffset;
-                ptrFore += nOffset;
+                ptrFore += nForeOffset;
             }
 
             bmpResult.UnlockBits(bmDataResult);
@@ -270,6 +274,7 @@ namespace BelreRia {
 
             // offset
             int nOffset = stride - rcProcess.Width * 3;
+            int nForeOffset = bmDataFore.Stride - rcProcess.Width * 3;
 
             // source pointers
             byte* ptrResult = (byte*)(void*)scanResult;
@@ -299,7 +304,7 @@ namespace BelreRia {
                     }
                 }
                 ptrResult += nOffset;
-                ptrFore += nOffset;
+                ptrFore += nForeOffset;
             }
 
             bmpResult.UnlockBits(bmDataResult);
