@@ -116,8 +116,8 @@ namespace Tests
 
 		/// <summary>
 		/// Gray levels round to the nearest: on columns of gray 100..131, white and 1, Gray Scale keeps
-		/// 128, white and 1, the default Threshold (gray 128 to 255) keeps 128 white, and Equalization
-		/// keeps the 32 grays of the ramp apart.
+		/// 128, white and 1, the default Threshold (gray 128 to 255) keeps 128 white, Equalization
+		/// keeps the 32 grays of the ramp apart, and the default Levels keep white and 1.
 		/// </summary>
 		[Fact]
 		public void GrayLevelsKeepTheirValue()
@@ -136,6 +136,12 @@ namespace Tests
 
 			Click(frmMain, "Colors", "Histogram", "Equalization");
 			Assert.Equal(32, Enumerable.Range(0, 32).Select(x => child.Bitmap.GetPixel(x, 0).R).Distinct().Count());
+			Click(frmMain, "Edit", "Undo");
+
+			// Levels as they open keep white and black.
+			Answer<LevelsForm>(dlg => { });
+			Click(frmMain, "Colors", "Histogram", "Levels");
+			Assert.Equal(new int[] { 255, 1 }, new int[] { 32, 33 }.Select(x => (int)child.Bitmap.GetPixel(x, 0).R));
 			TestApp.Close(frmMain);
 		}
 

@@ -263,6 +263,36 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// On a flat picture 8 rows high, lower than the window of Average Custom at radius 10 and
+		/// than a tenth of a progress step, the radius commands keep every pixel.
+		/// </summary>
+		[Theory]
+		[InlineData("Image/Blur/Average Custom", 100)]
+		[InlineData("Image/Blur/Blur Custom", 20)]
+		[InlineData("Image/Sharpen/Unsharp Mask", 20)]
+		public void ValueDialogKeepsAFlatLowPictureFlat(string strPath, int nValue)
+		{
+			MainForm frmMain = TestApp.Start();
+			try
+			{
+				ChildForm child = TestApp.Open(frmMain, TestApp.WritePicture("flat" + Guid.NewGuid().ToString("N") + ".bmp", 40, 8,
+					(x, y) => Color.FromArgb(128, 128, 128), ImageFormat.Bmp));
+				Color[,] arOriginal = Pixels(child.Bitmap);
+				TestApp.Answer<FormContrast>(dlg =>
+				{
+					dlg.LevelValue = nValue;
+					TestApp.Field<Button>(dlg, "btnOK").PerformClick();
+				});
+				TestApp.Click(frmMain, strPath.Split('/'));
+				Assert.True(Same(arOriginal, Pixels(child.Bitmap)), "the flat picture changed");
+			}
+			finally
+			{
+				TestApp.Close(frmMain);
+			}
+		}
+
 		[Fact]
 		public void CancelLeavesThePicture()
 		{

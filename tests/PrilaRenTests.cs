@@ -221,6 +221,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PseudoColorCtl_ClickOnTheLastLevelAddsNoPoint()
+		{
+			// As built, the curve holds level 0 and the hidden last entry, which takes level 255.
+			PseudoColorCtl pseudo = new PseudoColorCtl();
+			string strPoints = pseudo.CurvePoints;
+			Mouse(pseudo, "Move", 270, 100);
+			Mouse(pseudo, "Down", 270, 100);
+			Mouse(pseudo, "Move", 260, 90);
+			Mouse(pseudo, "Up", 260, 90);
+			Assert.Equal(strPoints, pseudo.CurvePoints);
+			Assert.False(pseudo.ExistSelectedPoint);
+		}
+
+		[Fact]
 		public void ColorLevelsCtl_DraggingTheMiddleMarkerSetsTheMiddleLevel()
 		{
 			ColorLevelsCtl levels = new ColorLevelsCtl();
@@ -285,6 +299,7 @@ namespace Tests
 			Paint(gradient);
 			// The gradient runs down from y 10: black at the top (entry 255) to white (entry 0).
 			Assert.InRange(gradient.dpColors[64].R, 185, 195);
+			Assert.Equal(Color.White.ToArgb(), gradient.dpColors[0].ToArgb());
 			// A new stop at level 128 takes the black of the stop above it.
 			Mouse(gradient, "Move", 40, 10 + 128);
 			Call(gradient, "OnDoubleClick", EventArgs.Empty);
