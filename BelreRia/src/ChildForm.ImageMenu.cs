@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace BelreRia
 {
 	/// <summary>
-	/// ChildForm, part 3: the Image menu, the rotate buttons, the commands of the Colors menu
+	/// ChildForm's Image menu, the rotate buttons, the commands of the Colors menu
 	/// without a dialog, and the shared one-value dialog.
 	/// </summary>
 	public partial class ChildForm
