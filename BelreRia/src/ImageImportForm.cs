@@ -93,12 +93,12 @@ namespace BelreRia
 			IntPtr ptrBitmap = IntPtr.Zero;
 			// A nonzero GDI+ status or a null bitmap ends the call before anything is saved. The
 			// counter has already advanced, so that number is skipped.
-			int nJunk = Gdip.GdipCreateBitmapFromGdiDib(ptrGlobalLock, ptrPixelInfo, ref ptrBitmap);
+			int nStatus = Gdip.GdipCreateBitmapFromGdiDib(ptrGlobalLock, ptrPixelInfo, ref ptrBitmap);
 			if (ptrBitmap != IntPtr.Zero)
 				Gdip.GdipDisposeImage(ptrBitmap);
 			
 			// make sure the image is valid
-			if (nJunk != 0 || ptrBitmap == IntPtr.Zero)
+			if (nStatus != 0 || ptrBitmap == IntPtr.Zero)
 				return;
 			
 			// get the streamed image

@@ -9,7 +9,7 @@ namespace BelreRia
     {
         // Global Defines
         //
-        bool tek = false;
+        bool bDashPen1 = false;
 
         // these are Rectangle selection members
         Point ptStartPoint;
@@ -373,7 +373,7 @@ namespace BelreRia
                                          (int)(rcSelection.Height * ((ChildForm)frmParent).ZoomFactor));
                 r.Offset(((ScrollableControl)frmParent).AutoScrollPosition.X, ((ScrollableControl)frmParent).AutoScrollPosition.Y);
 
-                if (tek)
+                if (bDashPen1)
                     g.DrawRectangle(dashPen1, r);
                 else
                     g.DrawRectangle(dashPen2, r);
@@ -382,7 +382,7 @@ namespace BelreRia
             {
                 Pen pen;
 
-                if (tek)
+                if (bDashPen1)
                     pen = dashPen1;
                 else
                     pen = dashPen2;
@@ -404,14 +404,14 @@ namespace BelreRia
                 }
                 catch (Exception)
                 {
-                    // Returns before tek flips, so the next call retries with the same pen.
+                    // Returns before bDashPen1 flips, so the next call retries with the same pen.
                     g.Dispose();
                     return;
                 }
             }
 
             g.Dispose();
-            tek = !tek;
+            bDashPen1 = !bDashPen1;
         }
 
         private void NormalizeSelection()
