@@ -376,7 +376,7 @@ namespace BelreRia
 			curDir = Directory.GetCurrentDirectory();
 			PalettePath = curDir+"\\Palettes\\";
 
-			arFiles = Directory.Exists(PalettePath) ? (String[])Directory.GetFiles(PalettePath,"*.pal") : new String[0];
+			arFiles = Directory.Exists(PalettePath) ? Directory.GetFiles(PalettePath,"*.pal") : new String[0];
 
 			// Read file names
 			int select=0;
