@@ -482,18 +482,8 @@ namespace BelreRia
 			// This only changes how sizeImage is shown. With bUpdate cleared, the rounded text
 			// does not flow back into the pixel size.
 			bUpdate = false;
-			if( cbImageUnits.Text == "pixels" ){
-				tbWidth.Text = sizeImage.Width.ToString();
-				tbHeight.Text = sizeImage.Height.ToString();
-			}
-			if( cbImageUnits.Text == "inches" ){
-				tbWidth.Text = Math.Round(sizeImage.Width/fResolution,2).ToString();
-				tbHeight.Text = Math.Round(sizeImage.Height/fResolution,2).ToString();
-			}
-			if( cbImageUnits.Text == "cm" ){
-				tbWidth.Text = Math.Round(sizeImage.Width*2.54f/fResolution,2).ToString();
-				tbHeight.Text = Math.Round(sizeImage.Height*2.54f/fResolution,2).ToString();
-			}
+			tbWidth.Text = PixelText(sizeImage.Width);
+			tbHeight.Text = PixelText(sizeImage.Height);
 			bUpdate = true;
 		}
 
