@@ -555,17 +555,18 @@ namespace BelreRia
             lbPixelsVal.Text = lAllPixels.ToString();
 
             // ToString can give more digits than this, so the text is cut to two decimals, or one
-            // for values of 100 or more. The 0.005 added in PrepareHistogramInfo turns this cut
-            // into rounding.
+            // for values of 100 or more; a shorter text (NaN for a one-pixel picture) is shown
+            // whole. The 0.005 added in PrepareHistogramInfo turns this cut into rounding.
+            string strStdDeviation = dStdDeviation.ToString(), strCV = dCV.ToString();
             if ( dStdDeviation < 10.0 )
-                lbStdDevVal.Text = dStdDeviation.ToString().Substring(0, 4);
+                lbStdDevVal.Text = strStdDeviation.Substring(0, Math.Min(4, strStdDeviation.Length));
             else
-                lbStdDevVal.Text = dStdDeviation.ToString().Substring(0, 5);
+                lbStdDevVal.Text = strStdDeviation.Substring(0, Math.Min(5, strStdDeviation.Length));
 
             if (dCV < 10.0)
-                lbCVVal.Text = dCV.ToString().Substring(0, 4);
+                lbCVVal.Text = strCV.Substring(0, Math.Min(4, strCV.Length));
             else
-                lbCVVal.Text = dCV.ToString().Substring(0, 5);
+                lbCVVal.Text = strCV.Substring(0, Math.Min(5, strCV.Length));
         }
 
         // Prepare Histogram Info
