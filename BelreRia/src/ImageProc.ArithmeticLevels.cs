@@ -578,14 +578,15 @@ namespace BelreRia {
             int nOffsGray = -objHisto.MinGray;
             double dbFuncGray = 255.0 / (objHisto.MaxGray - objHisto.MinGray);
 
-            int nOffsRed = -objHisto.MinRed;
-            double dbFuncRed = 255.0 / (objHisto.MaxRed - objHisto.MinRed);
+            // A channel whose maximum is not above its minimum (one colour) is left as it is.
+            int nOffsRed = objHisto.MaxRed > objHisto.MinRed ? -objHisto.MinRed : 0;
+            double dbFuncRed = objHisto.MaxRed > objHisto.MinRed ? 255.0 / (objHisto.MaxRed - objHisto.MinRed) : 1;
 
-            int nOffsGreen = -objHisto.MinGreen;
-            double dbFuncGreen = 255.0 / (objHisto.MaxGreen - objHisto.MinGreen);
+            int nOffsGreen = objHisto.MaxGreen > objHisto.MinGreen ? -objHisto.MinGreen : 0;
+            double dbFuncGreen = objHisto.MaxGreen > objHisto.MinGreen ? 255.0 / (objHisto.MaxGreen - objHisto.MinGreen) : 1;
 
-            int nOffsBlue = -objHisto.MinBlue;
-            double dbFuncBlue = 255.0 / (objHisto.MaxBlue - objHisto.MinBlue);
+            int nOffsBlue = objHisto.MaxBlue > objHisto.MinBlue ? -objHisto.MinBlue : 0;
+            double dbFuncBlue = objHisto.MaxBlue > objHisto.MinBlue ? 255.0 / (objHisto.MaxBlue - objHisto.MinBlue) : 1;
 
 
             // offset
