@@ -682,7 +682,7 @@ namespace BelreRia
 							}
 							
 							bSat3 = (fSat_ > (System.Math.Max(62 + (fHue_ - 2) * fHue_ * 4 - nStrength*3,26)));
-							bSat2 = (fSat_ > (System.Math.Max(60 + (240 - fHue_) * 2 - (byte)(nStrength*3), 26)));
+							bSat2 = (fSat_ > (System.Math.Max(60 + (240 - fHue_) * 2 - nStrength*3, 26)));
 
 							bLum3 = (fLum_  > (35 - (byte)(nStrength * 1.8) + (fHue_ - 2) * fHue_ * 4));
 
