@@ -320,7 +320,7 @@ namespace BelreRia
             if (bReverce)
                 bCheck = ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold)) || (*p == nNewColor) ;
             else
-                bCheck = ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold)) && (colorPoint != colorNew);
+                bCheck = ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold)) && (colorPoint.ToArgb() != colorNew.ToArgb());
             
             bool bSelect = false;
             // Pixels outside the selection rectangle are never painted, even when their colour
@@ -427,7 +427,7 @@ namespace BelreRia
                 int nB = Math.Abs(colorPoint.B - colorOldPos.B);
                 // The tolerance is applied per channel against the seed colour, so a gradual
                 // gradient stops as soon as any channel drifts more than nThreshold from the seed.
-                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint != colorNew))
+                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint.ToArgb() != colorNew.ToArgb()))
                 {
                     *pos = colorNew.ToArgb();
                     Point ptNew = point;
@@ -445,7 +445,7 @@ namespace BelreRia
                 int nR = Math.Abs(colorPoint.R - colorOldPos.R);
                 int nG = Math.Abs(colorPoint.G - colorOldPos.G);
                 int nB = Math.Abs(colorPoint.B - colorOldPos.B);
-                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint != colorNew))
+                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint.ToArgb() != colorNew.ToArgb()))
                 {
                     *pos = colorNew.ToArgb();
                     Point ptNew = point;
@@ -469,7 +469,7 @@ namespace BelreRia
                 int nR = Math.Abs(colorPoint.R - colorOldPos.R);
                 int nG = Math.Abs(colorPoint.G - colorOldPos.G);
                 int nB = Math.Abs(colorPoint.B - colorOldPos.B);
-                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint != colorNew))
+                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint.ToArgb() != colorNew.ToArgb()))
                 {
                     *pos = colorNew.ToArgb();
                     Point ptNew = point;
@@ -487,7 +487,7 @@ namespace BelreRia
                 int nR = Math.Abs(colorPoint.R - colorOldPos.R);
                 int nG = Math.Abs(colorPoint.G - colorOldPos.G);
                 int nB = Math.Abs(colorPoint.B - colorOldPos.B);
-                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint != colorNew))
+                if ((nR <= nThreshold) && (nG <= nThreshold) && (nB <= nThreshold) && (colorPoint.ToArgb() != colorNew.ToArgb()))
                 {
                     *pos = colorNew.ToArgb();
                     Point ptNew = point;
@@ -701,9 +701,9 @@ namespace BelreRia
         /// Gets the components of an ARGB value.
         /// </summary>
 
-        public static byte GetR(uint ARGB) { return LoByte(LoWord(ARGB)); }
+        public static byte GetR(uint ARGB) { return LoByte(HiWord(ARGB)); }
         public static byte GetG(uint ARGB) { return HiByte(LoWord(ARGB)); }
-        public static byte GetB(uint ARGB) { return LoByte(HiWord(ARGB)); }
+        public static byte GetB(uint ARGB) { return LoByte(LoWord(ARGB)); }
         public static byte GetA(uint ARGB) { return HiByte(HiWord(ARGB)); }
 
         /// <summary>
