@@ -560,7 +560,7 @@ namespace BelreRia
 
 		private void ImageToolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			ChildForm ChildForm2=(ChildForm)this.ActiveMdiChild;
+			ChildForm ChildForm2=this.ActiveMdiChild as ChildForm;
 			// A button whose image index is in the upper half of the list is disabled, and its
 			// click is ignored.
 			if(e.Button.ImageIndex>=(ToolBarImageList.Images.Count+1)/2)return;
