@@ -795,7 +795,11 @@ namespace BelreRia
 				{
 					TwainImportDialog dlgImport = new TwainImportDialog();
 					if( dlgImport.ShowDialog() != DialogResult.OK )
+					{
+						EndingScan();
+						twain.CloseSrc();
 						return true;
+					}
 					if( !dlgImport.ImportInDP )
 					{
 						int nIndex = dlgImport.cbFormat.SelectedIndex;
