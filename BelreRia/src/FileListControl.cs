@@ -269,11 +269,11 @@ namespace BelreRia
 
 
         /// <summary>
-        /// Stages files while keeping their folder structure below the drive root. Everything up to
-        /// the first backslash is dropped: "C:\Pics\Sub\a.jpg" becomes "Pics\Sub\a.jpg" appended to
-        /// Path.
+        /// Stages the files of the folder strSourcePath under its name, keeping their folder
+        /// structure: with the folder "C:\Pics\Trip", "C:\Pics\Trip\Sub\a.jpg" becomes
+        /// "Trip\Sub\a.jpg" appended to Path.
         /// </summary>
-        public void AddFilesAndDir(string[] arFiles)
+        public void AddFilesAndDir(string[] arFiles, string strSourcePath)
         {
             try
             {
@@ -282,7 +282,7 @@ namespace BelreRia
                     FileInfo fInfo = new FileInfo(strPath);
                     if (fInfo.Exists)
                     {
-                        int nIndx = strPath.IndexOf("\\");
+                        int nIndx = strSourcePath.LastIndexOf("\\");
                         string strSubPath = strPath.Substring(nIndx + 1);
 
                         string strFileName = this.strPath + "\\" + strSubPath;
@@ -394,7 +394,7 @@ namespace BelreRia
                         CopyDirectoryNames(strSourcePath, strDistPath, ref strFiles);
 
                         string[] arFiles = strFiles.Split(new char[] {','});
-                        AddFilesAndDir(arFiles);
+                        AddFilesAndDir(arFiles, strSourcePath);
                     }
                     else
                     {
@@ -865,7 +865,7 @@ namespace BelreRia
                         CopyDirectoryNames(strSourcePath, strDistPath, ref strFiles);
 
                         string[] arFiles = strFiles.Split(new char[] {','});
-                        AddFilesAndDir(arFiles);
+                        AddFilesAndDir(arFiles, strSourcePath);
                     }
                     else
                     {
