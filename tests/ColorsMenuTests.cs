@@ -81,6 +81,13 @@ namespace Tests
 			// red is 200 on 600 pixels and 30 on 600: mean 115, median 30, CV 85.04 / 115
 			Assert.Equal("115 30 1200 73.94", strShown);
 			TestApp.Close(frmMain);
+
+			// a one-pixel picture has no deviation
+			TestApp.StartWithPicture(out frmMain, 1, 1);
+			Answer<HistogramForm>(dlg => strShown = TestApp.Field<Label>(dlg, "lbStdDevVal").Text);
+			Click(frmMain, "Colors", "Histogram", "Histogram");
+			Assert.Equal("NaN", strShown);
+			TestApp.Close(frmMain);
 		}
 
 		[Fact]
@@ -195,6 +202,30 @@ namespace Tests
 			Click(frmMain, "Colors", "Red Eye Remover");
 			AssertNear(40, 40, 40, child.Bitmap.GetPixel(5, 5), 1);
 			Assert.Equal(Color.FromArgb(30, 90, 220), child.Bitmap.GetPixel(35, 5));
+
+			// mode 1 at full strength takes a dull pink too
+			child = TestApp.Open(frmMain, TestApp.WritePicture("pink.bmp", 40, 30, (x, y) => Color.FromArgb(120, 70, 110), ImageFormat.Bmp));
+			Answer<FormRedEyeRemover>(dlg =>
+			{
+				dlg.CorrectionMode = 1;
+				dlg.RedCorrection = 0;
+				dlg.LevelValue = 100;
+			});
+			Click(frmMain, "Colors", "Red Eye Remover");
+			Color clrPink = child.Bitmap.GetPixel(5, 5);
+			Assert.True(clrPink.R == clrPink.G && clrPink.G == clrPink.B, "pink kept: " + clrPink);
+			TestApp.Close(frmMain);
+		}
+
+		[Fact]
+		public void StretchLeavesAOneColourChannel()
+		{
+			MainForm frmMain = TestApp.Start();
+			ChildForm child = TestApp.Open(frmMain, TestApp.WritePicture("onered.bmp", 40, 30,
+				(x, y) => x < 20 ? Color.FromArgb(200, 40, 40) : Color.FromArgb(200, 90, 220), ImageFormat.Bmp));
+			Click(frmMain, "Colors", "Histogram", "Stretch");
+			Assert.Equal(Color.FromArgb(200, 0, 0), child.Bitmap.GetPixel(5, 5));
+			Assert.Equal(Color.FromArgb(200, 255, 255), child.Bitmap.GetPixel(35, 5));
 			TestApp.Close(frmMain);
 		}
 	}

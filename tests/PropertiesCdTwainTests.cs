@@ -138,6 +138,14 @@ namespace Tests
 			WaitFor(() => btnBurn.Enabled);
 			Assert.Empty(Directory.GetFileSystemEntries(strDisc));
 			Assert.Equal(0, ctlFolder.fileListControl.Items.Count);
+
+			// a folder dropped on the disc is staged under its own name
+			string strTrip = Directory.CreateDirectory(Path.Combine(TestApp.Dir, "pics", "Trip")).FullName;
+			File.Copy(strFirst, Path.Combine(strTrip, "a.jpg"));
+			TestApp.AnswerMessageBox();
+			ctlFolder.fileListControl.FileListControl_DragDrop(null, new DragEventArgs(new DataObject(DataFormats.StringFormat, strTrip.Replace('/', '\\')),
+				0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+			Assert.Equal(new[] { strDisc + "\\Trip/a.jpg" }, ctlFolder.fileListControl.fileMap.Files.Keys.Cast<string>());
 			frmCD.Close();
 			TestApp.Close(frmMain);
 		}
