@@ -204,6 +204,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void HistogramCurveCtl_PointsStayInOrderBetweenTheEnds()
+		{
+			HistogramCurveCtl curve = new HistogramCurveCtl();
+			string strPoints = curve.CurvePoints;
+			// A press away from where the mouse last found room adds no point on the start
+			// point's level, nor left of the plot.
+			Mouse(curve, "Move", 143, 56);
+			Mouse(curve, "Down", 15, 56);
+			Mouse(curve, "Down", 10, 56);
+			Assert.Equal(strPoints, curve.CurvePoints);
+		}
+
+		[Fact]
 		public void PseudoColorCtl_DraggingTheEndPointLowersTheTopLevel()
 		{
 			PseudoColorCtl pseudo = new PseudoColorCtl();
@@ -232,6 +245,10 @@ namespace Tests
 			Mouse(pseudo, "Up", 260, 90);
 			Assert.Equal(strPoints, pseudo.CurvePoints);
 			Assert.False(pseudo.ExistSelectedPoint);
+			// Nor does a press left of the plot after the mouse found room inside it.
+			Mouse(pseudo, "Move", 143, 100);
+			Mouse(pseudo, "Down", 10, 100);
+			Assert.Equal(strPoints, pseudo.CurvePoints);
 		}
 
 		[Fact]

@@ -220,8 +220,9 @@ namespace PrilaRen
 		private void HistogramCtl_MouseDown(object sender, MouseEventArgs e)
 		{
 			int x = e.X - this.nStartX;
-			// Deselects when a new point would pass the 16-point limit or no mode is active.
-			if((this.nMaxPonts == this.slHistogram.Count && this.nWorkMode != (int)WorkMode.Select) || (this.nWorkMode == (int)WorkMode.None))
+			// Deselects when a new point would pass the 16-point limit, take an X that holds a point
+			// or lie left of the plot, or when no mode is active.
+			if((this.nWorkMode != (int)WorkMode.Select && (this.nMaxPonts == this.slHistogram.Count || this.slHistogram.ContainsKey(x) || x < 0)) || (this.nWorkMode == (int)WorkMode.None))
 			{
 				this.nCurPont = -1;
 				Refresh(null);
@@ -245,7 +246,8 @@ namespace PrilaRen
 			else
 			{
 				Point pNew = new Point(e.X, e.Y);
-				// SortedList.Add throws if a point already exists at this X offset.
+				// The X offset is free and not left of the start point: other presses were refused
+				// above.
 				this.slHistogram.Add(x, pNew);
 				this.nCurPont = this.slHistogram.IndexOfKey(x);
 			}

@@ -433,7 +433,8 @@ namespace PrilaRen
 			int nNewPoint = e.X - nStartX;
 
 			// if mode is "no selected pont" then do nothing; a new point needs room and a free level
-			if ((nWorkMode != (int) WorkMode.Select && (nMaxPonts == slHistogram.Count || slHistogram.ContainsKey(nNewPoint))) || nWorkMode == (int) WorkMode.None)
+			// not left of the plot
+			if ((nWorkMode != (int) WorkMode.Select && (nMaxPonts == slHistogram.Count || slHistogram.ContainsKey(nNewPoint) || nNewPoint < 0)) || nWorkMode == (int) WorkMode.None)
 			{
 				this.nCurPont = -1;
 				Refresh(null);
@@ -461,7 +462,8 @@ namespace PrilaRen
 			else
 			{
 				Point ptNew = new Point (e.X, e.Y);
-				// The level is free: a taken one, such as the hidden last entry's 255, was refused above.
+				// The level is free: a taken one, such as the hidden last entry's 255, or one left of
+				// the plot was refused above.
 				slHistogram.Add(nNewPoint, ptNew);
 				nCurPont = slHistogram.IndexOfKey(nNewPoint);
 			}
