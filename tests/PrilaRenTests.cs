@@ -214,6 +214,15 @@ namespace Tests
 			Mouse(curve, "Down", 15, 56);
 			Mouse(curve, "Down", 10, 56);
 			Assert.Equal(strPoints, curve.CurvePoints);
+			// A point dragged between neighbours closer than 32 stays between them.
+			curve.CurvePoints = "{X=15,Y=256} {X=20,Y=101} {X=30,Y=150} {X=270,Y=1} {X=278,Y=9}";
+			Mouse(curve, "Move", 20, 101);
+			Mouse(curve, "Down", 20, 101);
+			Mouse(curve, "Move", 100, 101);
+			Mouse(curve, "Move", 110, 101);
+			Mouse(curve, "Up", 110, 101);
+			Assert.Equal(new Point(8, 155), curve.SelectedPoint);
+			Assert.StartsWith("{X=15,Y=256} {X=23,Y=101} {X=30,Y=150} ", curve.CurvePoints);
 		}
 
 		[Fact]

@@ -300,11 +300,11 @@ namespace PrilaRen
 					newpoint.X = this.nStartX;
 				// Interior points stay at least nPointDistance from both neighbours, e.g.
 				// neighbours at 15 and 79 allow X from 31 to 63. If the neighbours are closer than
-				// 32 apart, the right clamp is applied last and wins.
+				// 32 apart, the point stays halfway between them.
 				if(newpoint.X < xLeft + this.nPointDistance)
 					newpoint.X = xLeft + this.nPointDistance;
 				if(newpoint.X > xRight - this.nPointDistance)
-					newpoint.X = xRight - this.nPointDistance;
+					newpoint.X = Math.Max(xRight - this.nPointDistance, (xLeft + xRight + 1) / 2);
 				if(newpoint.Y > this.nStartY + 0xff)
 					newpoint.Y = this.nStartY + 0xff;
 				if(newpoint.Y < this.nStartY)
