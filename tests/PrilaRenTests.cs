@@ -226,6 +226,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CurveEditors_ShowTheGradientBarAgain()
+		{
+			HistogramCurveCtl curve = new HistogramCurveCtl();
+			curve.ShowGradientBar = false;
+			curve.ShowGradientBar = true;
+			// The bottom bar runs from black on the left.
+			AssertColor(Color.Black, Paint(curve).GetPixel(20, curve.Height - 7), 8);
+			PseudoColorCtl pseudo = new PseudoColorCtl();
+			pseudo.ShowGradientBar = false;
+			pseudo.ShowGradientBar = true;
+			AssertColor(Color.Black, Paint(pseudo).GetPixel(20, pseudo.Height - 7), 8);
+		}
+
+		[Fact]
 		public void PseudoColorCtl_DraggingTheEndPointLowersTheTopLevel()
 		{
 			PseudoColorCtl pseudo = new PseudoColorCtl();

@@ -603,9 +603,11 @@ namespace PrilaRen
 			set
 			{
 				this.bShowGradientBar = value;
-				// Hiding the bar sets nBarHeight to 0; showing it again leaves it at 0.
+				// Hiding the bar sets nBarHeight to 0; showing it again gives back its 14 pixels.
 				if(!(this.bShowGradientBar))
 					nBarHeight = 0;
+				else
+					nBarHeight = 14;
 				this.Refresh(null);
 			}
 		}

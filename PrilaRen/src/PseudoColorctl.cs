@@ -1012,9 +1012,13 @@ namespace PrilaRen
 				bShowGradientBar = value;
                 if (!bShowGradientBar)
                 {
-                    // Showing the bar again does not restore nBarHeight; nStartX and nStartY keep
-                    // their constructor values.
+                    // nStartX and nStartY keep their constructor values.
                     nBarHeight = 0;
+                }
+                else
+                {
+                    // Showing the bar again gives back its 14 pixels.
+                    nBarHeight = 14;
                 }
 				Refresh(null);
 			}
