@@ -196,6 +196,9 @@ namespace Tests
 			Mouse(curve, "Down", 143, 56);
 			Mouse(curve, "Up", 143, 56);
 			Assert.Equal(new Point(128, 200), curve.SelectedPoint);
+			// Setting the point its getter gave leaves it in place.
+			curve.SelectedPoint = curve.SelectedPoint;
+			Assert.Equal(new Point(128, 200), curve.SelectedPoint);
 			Assert.InRange(curve.ResultLevels[128], 199, 201);
 			// Delete removes the point again.
 			Call(curve, "OnKeyDown", new KeyEventArgs(Keys.Delete));

@@ -538,10 +538,10 @@ namespace PrilaRen
 			}
 			set
 			{
-				// Adds the origin only; Y is passed on without the flip the getter applies.
+				// Takes level units as the getter gives them: adds the origin and flips Y back.
 				Point p = value;
 				p.X += nStartX;
-				p.Y += nStartY;
+				p.Y = 255 - p.Y + nStartY;
 
 				this.ChangeSelectedPointPosition(p);
 				this.Refresh(null);
