@@ -217,6 +217,11 @@ namespace Tests
 			Mouse(curve, "Down", 15, 56);
 			Mouse(curve, "Down", 10, 56);
 			Assert.Equal(strPoints, curve.CurvePoints);
+			// A click just below the start point keeps it on level 0.
+			Mouse(curve, "Move", 15, 258);
+			Mouse(curve, "Down", 15, 258);
+			Mouse(curve, "Up", 15, 258);
+			Assert.Equal(0, curve.ResultLevels[0]);
 			// A point dragged between neighbours closer than 32 stays between them.
 			curve.CurvePoints = "{X=15,Y=256} {X=20,Y=101} {X=30,Y=150} {X=270,Y=1} {X=278,Y=9}";
 			Mouse(curve, "Move", 20, 101);
@@ -275,6 +280,11 @@ namespace Tests
 			Mouse(pseudo, "Move", 143, 100);
 			Mouse(pseudo, "Down", 10, 100);
 			Assert.Equal(strPoints, pseudo.CurvePoints);
+			// A click just below the start point keeps it on level 0.
+			Mouse(pseudo, "Move", 15, 258);
+			Mouse(pseudo, "Down", 15, 258);
+			Mouse(pseudo, "Up", 15, 258);
+			Assert.Equal(0, pseudo.ResultLevels[0]);
 		}
 
 		[Fact]

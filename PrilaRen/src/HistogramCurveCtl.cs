@@ -233,11 +233,15 @@ namespace PrilaRen
 			{
 				this.nCurPont = this.nNearestPont;
 				Point newpoint = new Point(e.X, e.Y);
-				// End points keep their X on selection.
+				// End points keep their X on selection; every point stays inside the plot.
 				if((this.slHistogram.Count - 2 == this.nCurPont) || (this.nCurPont == 0))
 				{
 					newpoint.X = ((Point)this.slHistogram.GetByIndex(this.nCurPont)).X;
 				}
+				if(newpoint.Y > this.nStartY + 0xff)
+					newpoint.Y = this.nStartY + 0xff;
+				if(newpoint.Y < this.nStartY)
+					newpoint.Y = this.nStartY;
 				if((this.slHistogram.Count > this.nCurPont) && (this.nCurPont >= 0))
 				{
 					this.slHistogram.SetByIndex(this.nCurPont, newpoint);

@@ -453,6 +453,15 @@ namespace PrilaRen
 					// the whole level range.
 					ptNew.X = ((Point)slHistogram.GetByIndex(nCurPont)).X;
 				}
+				// Every point stays inside the plot.
+				if (ptNew.Y > nStartY + 255)
+				{
+					ptNew.Y = nStartY + 255;
+				}
+				if (ptNew.Y < nStartY)
+				{
+					ptNew.Y = nStartY;
+				}
 
 				if (slHistogram.Count > nCurPont && nCurPont >= 0)
 				{
