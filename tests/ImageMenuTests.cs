@@ -208,14 +208,29 @@ namespace Tests
 			{
 				ChildForm child = OpenTestPicture(frmMain);
 				Color[,] arOriginal = Pixels(child.Bitmap);
-				TestApp.Answer<ResizeForm>(dlg =>
+				Action<Size, Action<ResizeForm>> resize = (size, fill) =>
 				{
-					TestApp.Field<TextBox>(dlg, "tbWidth").Text = "20";
-					TestApp.Field<Button>(dlg, "btnOK").PerformClick();
+					TestApp.Answer<ResizeForm>(dlg =>
+					{
+						fill(dlg);
+						TestApp.Field<Button>(dlg, "btnOK").PerformClick();
+					});
+					TestApp.Click(frmMain, "Image", "Resize");
+					Assert.Equal(size, child.Bitmap.Size);
+					Undo(frmMain, child, arOriginal);
+				};
+				resize(new Size(20, 15), dlg => TestApp.Field<TextBox>(dlg, "tbWidth").Text = "20");
+				// A pixel preset is taken as pixels while the units show percent.
+				resize(new Size(640, 480), dlg =>
+				{
+					TestApp.Field<ComboBox>(dlg, "cbSizeUnits").SelectedIndex = 1;
+					TestApp.Field<ComboBox>(dlg, "cbStandartSizes4X3").SelectedIndex = 8;
 				});
-				TestApp.Click(frmMain, "Image", "Resize");
-				Assert.Equal(new Size(20, 15), child.Bitmap.Size);
-				Undo(frmMain, child, arOriginal);
+				resize(new Size(640, 425), dlg =>
+				{
+					TestApp.Field<ComboBox>(dlg, "cbSizeUnits").SelectedIndex = 1;
+					TestApp.Field<ComboBox>(dlg, "cbStandartSizes3X2").SelectedIndex = 7;
+				});
 			}
 			finally
 			{

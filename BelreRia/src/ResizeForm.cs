@@ -1038,11 +1038,12 @@ namespace BelreRia
 		{
 			if (cbStandartSizes4X3.SelectedIndex > 0)
 			{
-				// The text is read before the box is unchecked, because unchecking runs
-				// chbAspectRatio_CheckedChanged, which resets this combo to the blank entry 0.
+				// The text is read before the box is unchecked and the units are set to pixels, because
+				// their handlers reset this combo to the blank entry 0.
 				string smth = cbStandartSizes4X3.Text;
 				string [] smthsplit = smth.Split('x');
 				chbAspectRatio.Checked = false;
+				cbSizeUnits.SelectedIndex = 0;
 				tbHeight.Text = smthsplit[1].Trim();
 				tbWidth.Text = smthsplit[0].Trim();
 			}
@@ -1055,6 +1056,7 @@ namespace BelreRia
 				string smth = cbStandartSizes3X2.Text;
 				string [] smthsplit = smth.Split('x');
 				chbAspectRatio.Checked = false;
+				cbSizeUnits.SelectedIndex = 0;
 				tbHeight.Text = smthsplit[1].Trim();
 				tbWidth.Text = smthsplit[0].Trim();
 			}
