@@ -231,6 +231,13 @@ namespace Tests
 					TestApp.Field<ComboBox>(dlg, "cbSizeUnits").SelectedIndex = 1;
 					TestApp.Field<ComboBox>(dlg, "cbStandartSizes3X2").SelectedIndex = 7;
 				});
+				// An emptied box in percent falls back to 100 percent.
+				foreach (string strBox in new[] { "tbWidth", "tbHeight" })
+					resize(new Size(40, 30), dlg =>
+					{
+						TestApp.Field<ComboBox>(dlg, "cbSizeUnits").SelectedIndex = 1;
+						TestApp.Field<TextBox>(dlg, strBox).Text = "";
+					});
 			}
 			finally
 			{

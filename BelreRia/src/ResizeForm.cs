@@ -797,10 +797,10 @@ namespace BelreRia
 			catch(Exception)
 			{
 				// The guard is cleared first so the refresh is not skipped. Unparsable text, such
-				// as an empty box, falls back to the original width.
+				// as an empty box, falls back to the original width, 100 in percent.
 				bUnpade = false;
 				RefreshPrintSize();
-				dTmp = sizeOriginal.Width;
+				dTmp = cbSizeUnits.SelectedIndex == 0 ? sizeOriginal.Width : 100;
 			}
 			if (cbSizeUnits.SelectedIndex == 0)
 				sizeImage.Width = (int)dTmp;
@@ -844,7 +844,7 @@ namespace BelreRia
 			{
 				bUnpade = false;
 				RefreshPrintSize();
-				dTmp = sizeOriginal.Height;
+				dTmp = cbSizeUnits.SelectedIndex == 0 ? sizeOriginal.Height : 100;
 			}
 			if (cbSizeUnits.SelectedIndex == 0)
 				sizeImage.Height = (int)dTmp;
