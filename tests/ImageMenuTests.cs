@@ -208,6 +208,7 @@ namespace Tests
 			{
 				ChildForm child = OpenTestPicture(frmMain);
 				Color[,] arOriginal = Pixels(child.Bitmap);
+				child.Resolution = new SizeF(96, 96);
 				Action<Size, Action<ResizeForm>> resize = (size, fill) =>
 				{
 					TestApp.Answer<ResizeForm>(dlg =>
@@ -238,6 +239,17 @@ namespace Tests
 						TestApp.Field<ComboBox>(dlg, "cbSizeUnits").SelectedIndex = 1;
 						TestApp.Field<TextBox>(dlg, strBox).Text = "";
 					});
+				// An emptied resolution box keeps the resolution and shows it again in the units chosen.
+				string strShown = null, strKept = null;
+				resize(new Size(40, 30), dlg =>
+				{
+					TestApp.Field<ComboBox>(dlg, "cbResolutionUnits").SelectedIndex = 1;
+					TextBox tbResolution = TestApp.Field<TextBox>(dlg, "tbResolution");
+					strShown = tbResolution.Text;
+					tbResolution.Text = "";
+					strKept = tbResolution.Text;
+				});
+				Assert.Equal(strShown, strKept);
 			}
 			finally
 			{

@@ -1006,7 +1006,11 @@ namespace BelreRia
 			}
 			catch(Exception)
 			{
-				tbResolution.Text = Math.Round((double)fResolution, 3).ToString();
+				// Unparsable text, such as an empty box, changes nothing; the box shows the
+				// resolution again in the units chosen.
+				tbResolution.Text = Math.Round(cbResolutionUnits.SelectedIndex == 0 ? fResolution : fResolution / 2.54, 3).ToString();
+				bUnpade = false;
+				return;
 			}
 			resolutionUnits = (ResolutionUnits)cbResolutionUnits.SelectedIndex;
 			if (resolutionUnits == ResolutionUnits.inch)
