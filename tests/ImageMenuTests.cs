@@ -250,6 +250,12 @@ namespace Tests
 					strKept = tbResolution.Text;
 				});
 				Assert.Equal(strShown, strKept);
+				// A print preset is taken as inches while the print units show cm: 6 x 4 in at 96 pixels per inch.
+				resize(new Size(576, 384), dlg =>
+				{
+					TestApp.Field<ComboBox>(dlg, "cbPrintUnits").SelectedIndex = 1;
+					TestApp.Field<ComboBox>(dlg, "cbStandartPrintSizes").SelectedIndex = 1;
+				});
 			}
 			finally
 			{

@@ -1069,7 +1069,7 @@ namespace BelreRia
 		private void cbStandartPrintSizes_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			chbAspectRatio.Checked = false;
-			printUnits = PrintUnits.inches;
+			cbPrintUnits.SelectedIndex = 0;
 			string smth = cbStandartPrintSizes.Text;
 			string [] smthsplit = smth.Split('x');
 			// Preset items read short side x long side, so "4x6" gives width 6 and height 4.
