@@ -256,6 +256,9 @@ namespace Tests
 					TestApp.Field<ComboBox>(dlg, "cbPrintUnits").SelectedIndex = 1;
 					TestApp.Field<ComboBox>(dlg, "cbStandartPrintSizes").SelectedIndex = 1;
 				});
+				// At 180 pixels per inch the print size shows rounded (0.17 in for 30 px); OK keeps the pixel size.
+				child.Resolution = new SizeF(180, 180);
+				resize(new Size(40, 30), dlg => { });
 			}
 			finally
 			{

@@ -582,13 +582,17 @@ namespace BelreRia
 		{
 			double dTmp;
 
-			// These writes run with the guard clear, so the print-size TextChanged handlers fire
-			// and fill sizePrint from the rounded text. ImageSize and Resolution must be set
-			// before the form loads.
+			// sizePrint takes the exact size; the guard keeps the print-size TextChanged handlers
+			// from refilling it from the rounded text, which would move the pixel size.
+			// ImageSize and Resolution must be set before the form loads.
+			bUnpade = true;
 			dTmp = (float)(sizeImage.Width / fResolution);
+			sizePrint.Width = (float)dTmp;
 			tbPrintWidth.Text = Math.Round(dTmp, 2).ToString();
 			dTmp = (float)(sizeImage.Height / fResolution);
+			sizePrint.Height = (float)dTmp;
 			tbPrintHeight.Text = Math.Round(dTmp, 2).ToString();
+			bUnpade = false;
 		}
 
 		public Size ImageSize
