@@ -256,6 +256,15 @@ namespace Tests
 					TestApp.Field<ComboBox>(dlg, "cbPrintUnits").SelectedIndex = 1;
 					TestApp.Field<ComboBox>(dlg, "cbStandartPrintSizes").SelectedIndex = 1;
 				});
+				// A print size typed digit by digit keeps its point: 1.5 in at 96 pixels per inch.
+				foreach (string strBox in new[] { "tbPrintWidth", "tbPrintHeight" })
+					resize(strBox == "tbPrintWidth" ? new Size(144, 108) : new Size(192, 144), dlg =>
+					{
+						TextBox tb = TestApp.Field<TextBox>(dlg, strBox);
+						tb.Text = "1";
+						tb.AppendText(".");
+						tb.AppendText("5");
+					});
 				// At 180 pixels per inch the print size shows rounded (0.17 in for 30 px); OK keeps the pixel size.
 				child.Resolution = new SizeF(180, 180);
 				resize(new Size(40, 30), dlg => { });

@@ -881,8 +881,9 @@ namespace BelreRia
 				dTmp = Convert.ToDouble(tbPrintWidth.Text);
 				dTmp = Math.Abs(dTmp);
 				// The guard is set, so writing the normalised text back does not re-enter this
-				// handler.
-				tbPrintWidth.Text = dTmp.ToString();
+				// handler. Only a changed value is written, so "2." or "2.0" stays as typed.
+				if (dTmp != Convert.ToDouble(tbPrintWidth.Text))
+					tbPrintWidth.Text = dTmp.ToString();
 				if (dTmp > 30000)
 				{
 					dTmp = 30000;
@@ -946,7 +947,8 @@ namespace BelreRia
 			{
 				dTmp = Convert.ToDouble(tbPrintHeight.Text);
 				dTmp = Math.Abs(dTmp);
-				tbPrintHeight.Text = dTmp.ToString();
+				if (dTmp != Convert.ToDouble(tbPrintHeight.Text))
+					tbPrintHeight.Text = dTmp.ToString();
 				if (dTmp > 30000)
 				{
 					dTmp = 30000;
