@@ -265,6 +265,19 @@ namespace Tests
 						tb.AppendText(".");
 						tb.AppendText("5");
 					});
+				// So does a resolution, 72.5 pixels/inch or 28.5 pixels/cm (OK keeps it); the print size holds.
+				for (int nUnits = 0; nUnits < 2; nUnits++)
+				{
+					child.Resolution = new SizeF(96, 96);
+					resize(new Size(30, 23), dlg =>
+					{
+						TestApp.Field<ComboBox>(dlg, "cbResolutionUnits").SelectedIndex = nUnits;
+						TextBox tb = TestApp.Field<TextBox>(dlg, "tbResolution");
+						tb.Text = nUnits == 0 ? "72" : "28";
+						tb.AppendText(".");
+						tb.AppendText("5");
+					});
+				}
 				// At 180 pixels per inch the print size shows rounded (0.17 in for 30 px); OK keeps the pixel size.
 				child.Resolution = new SizeF(180, 180);
 				resize(new Size(40, 30), dlg => { });

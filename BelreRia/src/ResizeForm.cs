@@ -1024,7 +1024,9 @@ namespace BelreRia
 				fResolution = tmp;
 				sizeImage.Width = (int)(sizePrint.Width * fResolution + 0.5F);
 				sizeImage.Height = (int)(sizePrint.Height * fResolution + 0.5F);
-				tbResolution.Text = Math.Round((double)fResolution, 3).ToString();
+				// Only a changed value is written, so "72." or "72.0" stays as typed.
+				if (Math.Round((double)fResolution, 3) != Convert.ToDouble(tbResolution.Text))
+					tbResolution.Text = Math.Round((double)fResolution, 3).ToString();
 			}
 			else
 			{
@@ -1033,7 +1035,8 @@ namespace BelreRia
 				fResolution = (float)(tmp * 2.54);
 				sizeImage.Width = (int)(sizePrint.Width * fResolution + 0.5F);
 				sizeImage.Height = (int)(sizePrint.Height * fResolution + 0.5F);
-				tbResolution.Text = Math.Round((double)tmp, 3).ToString();
+				if (Math.Round((double)tmp, 3) != Convert.ToDouble(tbResolution.Text))
+					tbResolution.Text = Math.Round((double)tmp, 3).ToString();
 			}
 			bUnpade = false;
 			RefreshImageSize();
